@@ -1,0 +1,187 @@
+#region usings
+using System;
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+#endregion
+
+namespace Calvimex.Terminology.Settings
+{
+	/// <summary>
+	/// DataSourceSetting class implementation.
+	/// </summary>
+	[Serializable]
+	public class DataSourceSettings : IDataSourceSettings
+	{
+        #region Members
+
+        private Language _language;
+        private bool _caseSensitive;
+        private string _wildCard = "*";
+        private string _connectionString = string.Empty;
+        private string _name = string.Empty;
+        private string _addInfo = string.Empty;
+        private IList<Language> _availableLanugages = new List<Language>();
+        private IDictionary<string, IDataSourceSettings> _subDataSources = 
+            new Dictionary<string, IDataSourceSettings>();
+
+        #endregion
+
+        #region construction
+
+        /// <summary>
+		/// Standard constructor .
+		/// </summary>
+        public DataSourceSettings()
+		{
+            _language = new Language();
+		}
+
+        #endregion
+
+
+        #region IDataSourceSetting Members
+        
+        public IEnumerable<Language> AvailableLanguages
+        {
+            get { return _availableLanugages; }
+        }
+        public string Wildcard
+        {
+            get { return _wildCard; }
+        }
+        public string ConnectionString
+        {
+            set { _connectionString = value; }
+            get { return _connectionString; }
+        }
+        public string Name
+        {
+            set { _name = value; }
+            get { return _name; }
+        }
+        public string AdditionalInfo
+        {
+            set { _addInfo = value; }
+            get 
+            {
+                // A null value is returned as an empty string, so callers never get null.
+                if (string.IsNullOrEmpty(_addInfo))
+                {
+                    return string.Empty;
+                }
+                
+                return _addInfo;
+            }
+        }
+        public Language Language
+        {
+            set { _language = value; }
+            get { return _language; }
+        }
+        public bool CaseSensitive
+        {
+            set { _caseSensitive = value; }
+            get { return _caseSensitive; }
+        }
+        public void AddLanguage(Language language)
+        {
+            _availableLanugages.Add(language);
+        }
+        public void AddLanguage(string language)
+        {
+            AddLanguage(language, string.Empty);
+        }
+        public void AddLanguage(string language, string region)
+        {
+            AddLanguage(new Language() { Name = language, Region = region });
+        }
+        public string Key
+        {
+            get { return Name; }
+        }
+        public IDictionary<string, IDataSourceSettings> SubDataSources
+        {
+            set { _subDataSources = value; }
+            get { return _subDataSources; }
+        }
+        #endregion
+
+        #region ISettings Members
+
+        public string Serialize()
+        {
+            // Values are concatenated without escaping, so a value containing markup characters
+            // changes the resulting XML.
+            string xml = "<DataSourceSettings>\n<ConnectionString>" + ConnectionString + "</ConnectionString>\n";
+            xml += "<Name>" + Name + "</Name>" +
+                        "<AdditionalInfo>" + AdditionalInfo + "</AdditionalInfo>" +
+                        "<Language>\n" +
+                            "<Name>" + Language.Name + "</Name>" +
+                            "<Region>" + Language.Region + "</Region>" +
+                        "</Language>";
+
+            // Each sub-source's XML is nested inside this element, and Deserialize reads it back
+            // from there.
+            foreach (IDataSourceSettings dsS in SubDataSources.Values)
+            {
+                xml += dsS.Serialize();
+            }
+            xml += "</DataSourceSettings>";
+
+            return xml;
+        }
+        /// <summary>
+        /// The root element of the parsed text must be a DataSourceSettings element.
+        /// </summary>
+        public void Deserialize(string xml)
+        {
+            XDocument doc = XDocument.Parse(xml);
+            Deserialize(doc.Root);
+        }
+        public void Deserialize(XElement dataSourceSettings)
+        {
+            // Name, ConnectionString and Language with its Name and Region are required, and a
+            // missing one throws. AdditionalInfo and CaseSensitive are optional.
+            Name = dataSourceSettings.Element(@"Name").Value;
+
+            if (dataSourceSettings.Element(@"AdditionalInfo") != null)
+            {
+                AdditionalInfo = dataSourceSettings.Element(@"AdditionalInfo").Value;
+            }
+
+            ConnectionString = dataSourceSettings.Element(@"ConnectionString").Value;
+            // Writes into the existing Language object, so any other holder of that reference sees
+            // the new values.
+            Language.Name = dataSourceSettings.Element(@"Language").Element(@"Name").Value;
+            Language.Region = dataSourceSettings.Element(@"Language").Element(@"Region").Value;
+
+            // Serialize never writes CaseSensitive, so this only applies to XML produced
+            // elsewhere.
+            if (dataSourceSettings.Element(@"CaseSensitive") != null)
+            {
+                CaseSensitive = 
+                    bool.Parse(dataSourceSettings.Element(@"CaseSensitive").Value);
+            }
+
+            // Descendants searches all depths, so grandchildren are added here and again inside
+            // their own parent. Sub-sources with the same Name make Add throw.
+            foreach (XElement ele in dataSourceSettings.Descendants("DataSourceSettings"))
+            {
+                DataSourceSettings dss = new DataSourceSettings();
+                dss.Deserialize(ele);
+                SubDataSources.Add(dss.Name, dss);
+            }
+        }
+        public void ResetToDefault()
+        {
+            _connectionString = string.Empty;
+            // The default language uses the wildcard, which is "*", for both name and region.
+            _language = new Language() { Name = _wildCard, Region = _wildCard };
+            _subDataSources = _subDataSources = new Dictionary<string, IDataSourceSettings>();
+            _name = "Default";
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,38 @@
+namespace Calvimex.Terminology
+{
+    using System.IO;
+    using System.Xml;
+
+    using Calvimex.FrameWork.Utilities;
+
+    public static class XmlDocumentExtension
+    {
+        /// <summary>
+        /// Loads through a temporary copy when the file cannot be read directly, and removes the
+        /// copy afterwards.
+        /// </summary>
+        public static void LoadReadOnly(this XmlDocument type, string fileName)
+        {
+            var newFileName = fileName;
+            var deleteOnDispose = false;
+
+            if (!FileUtilities.IsFileReadable(newFileName))
+            {
+                newFileName = Path.GetTempFileName();
+                // Overwrite is needed because GetTempFileName already creates an empty file at
+                // that path.
+                File.Copy(fileName, newFileName, true);
+                deleteOnDispose = true;
+            }
+
+            type.Load(newFileName);
+
+            if (deleteOnDispose)
+            {
+                // The copy is deleted only after a successful load; if Load throws, the temporary
+                // file is left behind.
+                File.Delete(newFileName);
+            }
+        }
+    }
+}
