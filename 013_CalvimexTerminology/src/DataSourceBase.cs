@@ -92,7 +92,7 @@ namespace Calvimex.Terminology
 
 			// On a duplicate the newer word replaces the stored one, but an undefined type
 			// inherits the stored word's type.
-			if (word.Type == WordType.NotDefined)
+			if (word.Type == WordType.Undefined)
 			{
 				word.Type = data[key].Type;
 			}
@@ -116,29 +116,33 @@ namespace Calvimex.Terminology
         {            
 
             // Matches the plural of an enum name, for example "Terms" for Term. Any unknown name
-            // falls back to NotDefined.
-            if (name == WordType.ForbiddenWord + "s")
+            // falls back to Undefined.
+            if (name == WordType.Dont + "s")
             {
-                return WordType.ForbiddenWord;
+                return WordType.Dont;
             }
             if (name == WordType.Term + "s")
             {
                 return WordType.Term;
             }
-            if (name == WordType.IgnoreWord + "s")
+            if (name == WordType.StopWord + "s")
             {
-                return WordType.IgnoreWord;
+                return WordType.StopWord;
+            }
+            if (name == WordType.Abbreviation + "s")
+            {
+                return WordType.Abbreviation;
             }
             if (name == WordType.NoTranslationWord + "s")
             {
                 return WordType.NoTranslationWord;
             }
-            if (name == WordType.NotDefined + "s")
+            if (name == WordType.Undefined + "s")
             {
-                return WordType.NotDefined;
+                return WordType.Undefined;
             }
 
-            return WordType.NotDefined;
+            return WordType.Undefined;
         }
 
         #endregion
@@ -169,7 +173,7 @@ namespace Calvimex.Terminology
         {
             // Reads with the system default code page, so files in other encodings may be misread.
             foreach(var line in File.ReadAllLines(fileName, System.Text.Encoding.Default))
-                foreach(var word in Split(line, WordType.IgnoreWord, fileName))
+                foreach(var word in Split(line, WordType.StopWord, fileName))
                     yield return word;            
         }
 

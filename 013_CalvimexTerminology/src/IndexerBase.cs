@@ -166,8 +166,8 @@ namespace Calvimex.Terminology
             foreach (Match match in matches)
             {
                 // Group 0 covers the whole match, and for a quoted term it includes the escape
-                // strings at both ends, so the stored text keeps them.
-                string value = match.Groups[0].Value.Trim();
+                // strings at both ends; they are trimmed so the stored text is the term itself.
+                string value = match.Groups[0].Value.Trim().Trim(Settings.SplittingSettings.Escapes.ToCharArray()).Trim();
                 // A match made only of whitespace trims down to empty and is skipped, so no empty
                 // word is ever yielded.
                 if (value != String.Empty)
@@ -181,7 +181,7 @@ namespace Calvimex.Terminology
                             continue;
                         }
                     }
-                    yield return new Word { Text = value, Type = WordType.Unknown, Source = String.Empty };
+                    yield return new Word { Text = value, Type = WordType.Undefined, Source = String.Empty };
                 }
             }
         }
@@ -283,7 +283,7 @@ namespace Calvimex.Terminology
         /// <param name="database">Database to write index entry to</param>
         /// <param name="index">Index to write</param>
         /// <param name="sort">How to sort, default is by length in descending order</param>
-        public virtual void Save(IDataSource database, IIndex index, OrderType sort = OrderType.LengthDescending )
+        public virtual void Save(IDataSource database, IIndex index, OrderType sort = OrderType.Length | OrderType.Descendant )
         {
             // OrderBy is a stable sort, so entries the comparer treats as equal keep their Entries
             // order when written.

@@ -7,6 +7,7 @@ namespace Calvimex.Terminology.DataTypes {
         None        = 0,
         Alpha       = 1 << 0,
         Appearance  = 1 << 1,
+        Length      = 1 << 4,
 
         Ascendant   = 1 << 2,
         Descendant  = 1 << 3,

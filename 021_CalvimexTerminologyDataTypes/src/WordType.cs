@@ -9,5 +9,8 @@ namespace Calvimex.Terminology.DataTypes {
         Dont,
         Abbreviation,
         Alternative,
+        Source,
+        ForeignComponentName,
+        NoTranslationWord,
     }
 }

@@ -49,7 +49,7 @@ namespace Calvimex.Terminology
 			{
 				// Working words are written as "key;appearance", and all other types as the key
 				// alone.
-				if (entry.Type == WordType.Work)
+				if (entry.Type == WordType.Undefined)
 					outFile.WriteLine("{0};{1}", entry.Key, entry.Appearance);
 				else
 					outFile.WriteLine("{0}", entry.Key);
@@ -58,11 +58,11 @@ namespace Calvimex.Terminology
 
 		private IEnumerable<string> GetDataFiles()
 		{
-			yield return GetFileName(WordType.Stop);
+			yield return GetFileName(WordType.StopWord);
 			yield return GetFileName(WordType.Abbreviation);
 			yield return GetFileName(WordType.Term);
-			yield return GetFileName(WordType.Forbidden);
-			yield return GetFileName(WordType.Work);
+			yield return GetFileName(WordType.Dont);
+			yield return GetFileName(WordType.Undefined);
 		}
 
 		private bool CheckFileExists(string fileName)
@@ -89,17 +89,17 @@ namespace Calvimex.Terminology
 			if (Path.GetExtension(fileName) == _abbrevFileExtension)
 				return WordType.Abbreviation;
 			if (Path.GetExtension(fileName) == _forbiddenFileExtension)
-				return WordType.Forbidden;
+				return WordType.Dont;
 			if (Path.GetExtension(fileName) == _stopFileExtension)
-				return WordType.Stop;
+				return WordType.StopWord;
 			if (Path.GetExtension(fileName) == _termFileExtension)
 				return WordType.Term;
 			if (Path.GetExtension(fileName) == _workFileExtension)
-				return WordType.Work;
+				return WordType.Undefined;
 
 			// An extension that matches none of the five, including a different letter case, is
 			// read as working words.
-			return WordType.Work;
+			return WordType.Undefined;
 		}
 
 		private string GetFileName(WordType type)
@@ -109,16 +109,16 @@ namespace Calvimex.Terminology
 			case WordType.Abbreviation:
 				return Path.Combine(Settings.ConnectionString, Settings.Name + _abbrevFileExtension);
 
-			case WordType.Forbidden:
+			case WordType.Dont:
 				return Path.Combine(Settings.ConnectionString, Settings.Name + _forbiddenFileExtension);
 
-			case WordType.Stop:
+			case WordType.StopWord:
 				return Path.Combine(Settings.ConnectionString, Settings.Name + _stopFileExtension);
 
 			case WordType.Term:
 				return Path.Combine(Settings.ConnectionString, Settings.Name + _termFileExtension);
 
-			case WordType.Work:
+			case WordType.Undefined:
 				return Path.Combine(Settings.ConnectionString, Settings.Name + _workFileExtension);
 
 			default:

@@ -8,7 +8,6 @@ namespace Calvimex.Terminology
     using System.Xml.XPath;
 
     using Calvimex.Terminology.DataTypes;
-    using Calvimex.Terminology.Interfaces;
     using Calvimex.Terminology.Settings;
 
     public enum XmlFileNameType
@@ -160,6 +159,7 @@ namespace Calvimex.Terminology
             if (this.Settings.Name != "Default")
             {
                 var settingClone = (IDataSourceSettings)Activator.CreateInstance(this.Settings.GetType());
+                settingClone.ConnectionString = this.Settings.ConnectionString;
                 settingClone.Name = "Default";
                 settingClone.Language = this.Settings.Language;
                 yield return this.GetXMLFileName(settingClone, XmlFileNameType.OnlyName);
@@ -323,8 +323,8 @@ namespace Calvimex.Terminology
 
             if (type == null)
             {
-                // Text outside a category element gets WordType.Empty.
-                return WordType.Empty;
+                // Text outside a category element gets WordType.Undefined.
+                return WordType.Undefined;
             }
 
             return this.GetWordType(type.Name);

@@ -4,7 +4,6 @@ namespace Calvimex.Terminology
     using System.Collections.Generic;
     using System.IO;
 
-    using Calvimex.Terminology.Interfaces;
     using Calvimex.Terminology.Settings;
 
     /// <summary>
