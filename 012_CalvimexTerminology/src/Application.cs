@@ -55,19 +55,46 @@ namespace Calvimex.Terminology
         {
         }
 
+        /// <summary>
+        /// Die Anwendung für den genannten Client; der Name wählt den Container der Konfiguration.
+        /// </summary>
+        public Application(string name)
+        {
+            _name = name;
+        }
+
+        /// <summary>
+        /// Baut Pflege-, Indizierungskomponente und Lizenzverifikator über den ObjectBuilder auf,
+        /// verbindet die Ereignisse des Indexers mit dem Checker und liest die Benutzereinstellungen.
+        /// </summary>
+        public void Init(IClientExtensions client)
+        {
+            _client = client;
+            _checker = ObjectBuilder.Resolve<IChecker>(Name, "Checker", "");
+            _indexer = ObjectBuilder.Resolve<IIndexer>(Name, "Indexer", "");
+            _licenseValidator = ObjectBuilder.Resolve<ILicenseValidator>("LicenseValidator", "LicenseValidator", "");
+            _configuration = new Configuration(_checker.DataSourceFactory) { CheckerSettings = _checker.Settings, IndexerSettings = _indexer.Settings };
+
+            _indexer.PreAddIndex += _checker.CheckRead;
+            _indexer.SplittingString += _checker.PrepareSplitString;
+            _indexer.PreSaveIndex += _checker.CheckWrite;
+
+            ReadConfiguration();
+        }
+
         public ProductType Product
         {
             get 
             {
                 // The product is chosen by comparing the full type name of the checker, so
-                // renaming or moving that class changes the result to TermCheck.
+                // renaming or moving that class changes the result to CalvimexTermCheckLight.
                 if (_checker != null && _checker.GetType().FullName == "Calvimex.Terminology.Database.UniTermPlusChecker")
                 {
-                    return ProductType.UniTermPlus;
+                    return ProductType.CalvimexTermCheckPlus;
                 }
                 else
                 {
-                    return ProductType.TermCheck;
+                    return ProductType.CalvimexTermCheckLight;
                 }
             }
         }
@@ -333,7 +360,7 @@ namespace Calvimex.Terminology
 
                 // The mined terms go into the checker's current data source, which ReadData above
                 // has just loaded for this setting.
-                Indexer.Save(Checker.CurrentDataSource, index, OrderType.Alphabetical);
+                Indexer.Save(Checker.CurrentDataSource, index, OrderType.Alpha | OrderType.Ascendant);
             }
             catch (Exception e)
             {
@@ -611,7 +638,7 @@ namespace Calvimex.Terminology
             {
                 MessageBox.Show(_parentWindow, Resources._MSG_ERR_FIND_UNEXPECTED + ex.Message, Resources._MSG_TITLE_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 result = new FindReplaceResult();
-                result.Error = FindReplaceError.COM;
+                result.Error = FindReplaceError.InternalError;
                 result.Matches = 0;
                 return result;
             }

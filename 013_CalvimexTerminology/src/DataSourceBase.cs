@@ -133,6 +133,14 @@ namespace Calvimex.Terminology
             {
                 return WordType.Abbreviation;
             }
+            if (name == WordType.Source + "s")
+            {
+                return WordType.Source;
+            }
+            if (name == WordType.ForeignComponentName + "s")
+            {
+                return WordType.ForeignComponentName;
+            }
             if (name == WordType.NoTranslationWord + "s")
             {
                 return WordType.NoTranslationWord;

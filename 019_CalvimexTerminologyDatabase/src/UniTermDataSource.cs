@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Calvimex.Terminology.XmlDatabase;
 
 using System.Xml;
 using System.IO;
 using Calvimex.Terminology.DataTypes;
-using Calvimex.Terminology.DataTypes.Interfaces;
-using Calvimex.Terminology.Interfaces;
 using Calvimex.Terminology.Settings;
 
 namespace Calvimex.Terminology.Database
@@ -169,9 +166,9 @@ namespace Calvimex.Terminology.Database
 
         protected override WordType GetWordType(XmlText textNode)
         {
-            WordType wordtype = WordType.Unknown;
+            WordType wordtype = WordType.Undefined;
             // Only the first NormativeAuthorization of the language block decides the type; with
-            // none present the type is Unknown.
+            // none present the type is Undefined.
             string selectstring = "ancestor::LO/NormativeAuthorization[1]/text()";
             XmlNode t = textNode.SelectSingleNode(selectstring);
             if (t == null)
@@ -203,7 +200,7 @@ namespace Calvimex.Terminology.Database
             if (_stopWordNameMap.Contains(name))
                 return WordType.Alternative;
 
-            return WordType.Unknown;
+            return WordType.Undefined;
         }
 
         private void SetXpathExpression()

@@ -100,7 +100,7 @@ namespace Calvimex.Terminology.Database
 
         protected override void ReadStopWordsSpecial()
         {
-            // Each stop word found in a special file downgrades a matching plain Word in Data to
+            // Each stop word found in a special file downgrades a matching Undefined word in Data to
             // StopWord; other types keep theirs.
             GetSpecialStopWordFiles()
                 .Where(CheckSpecialStopWordFileExists)
@@ -117,7 +117,7 @@ namespace Calvimex.Terminology.Database
 				key = word.Text;
 			if (!data.ContainsKey(key))
 				return data;
-			if (data[key].Type == WordType.Word)
+			if (data[key].Type == WordType.Undefined)
 				data[key].Type = WordType.StopWord;
 			return data;
 		}
@@ -235,7 +235,7 @@ namespace Calvimex.Terminology.Database
 			word.Text = wordElem.Value;
 			if (string.IsNullOrEmpty(word.Text))
 				return;
-			word.Type = WordType.Word;
+			word.Type = WordType.Undefined;
 			LoadData(result.Elements("l"), word);
 
 			// The key is the element's hash code, so two results with equal text still both get
@@ -248,7 +248,7 @@ namespace Calvimex.Terminology.Database
 			ILemma lemma;
 			foreach (XElement lemmaElem in lemmaElems)
 			{
-				lemma = new Lemma(){WordType=WordType.Word, Text=string.Empty, KindOfWord=string.Empty, Prefered=string.Empty};
+				lemma = new Lemma(){WordType=WordType.Undefined, Text=string.Empty, KindOfWord=string.Empty, Prefered=string.Empty};
 				LoadData(lemmaElem, lemma);
 				word.AddLemma(lemma);
 			}
@@ -257,7 +257,7 @@ namespace Calvimex.Terminology.Database
 			var firstLemma = word.Lemmas.OfType<ILemma>().FirstOrDefault();
 			if (firstLemma != null)
 			{
-				// The type is set to the lemma's, which starts as Word and is changed only by PoS
+				// The type is set to the lemma's, which starts as Undefined and is changed only by PoS
 				// or state.
 				word.Type = firstLemma.WordType;
 				if (!string.IsNullOrEmpty(firstLemma.Prefered))

@@ -122,12 +122,12 @@ namespace Calvimex.Terminology
 
 		protected override WordType GetWordType(XmlText textNode)
 		{
-			// The sheet name decides the word type; text outside any worksheet gets WordType.None.
+			// The sheet name decides the word type; text outside any worksheet gets WordType.Undefined.
 			string xpathQuery = "ancestor::ss:Worksheet[1]/@ss:Name";
 			XmlNode worksheetNode = textNode.SelectSingleNode(xpathQuery, Nsmgr);
 			if (worksheetNode == null)
 			{
-				return WordType.None;
+				return WordType.Undefined;
 			}
 			return base.GetWordType(worksheetNode.Value);
 		}

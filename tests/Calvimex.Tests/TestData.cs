@@ -4,6 +4,8 @@ using Calvimex.FrameWork;
 using Calvimex.Terminology;
 using Calvimex.Terminology.Settings;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Calvimex.Tests
 {
     /// <summary>

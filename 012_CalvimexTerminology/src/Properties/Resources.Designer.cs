@@ -185,6 +185,15 @@ namespace Calvimex.Terminology.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to the empty Excel XML workbook with one worksheet per word kind.
+        /// </summary>
+        internal static string ExcelXmlTemplate {
+            get {
+                return ResourceManager.GetString("ExcelXmlTemplate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up the localized help address.
         /// </summary>
         internal static string HLP_CALVIMEX_TERMCHECK {

@@ -115,10 +115,10 @@ namespace Calvimex.Terminology.Settings
         /// </summary>
         public void ResetToDefault()
         {
-            Add(new MarkingSettings(WordType.DoNot));
+            Add(new MarkingSettings(WordType.Dont));
             Add(new MarkingSettings(WordType.Term));
             Add(new MarkingSettings(WordType.Abbreviation));
-            Add(new MarkingSettings(WordType.Stop));
+            Add(new MarkingSettings(WordType.StopWord));
             Add(new MarkingSettings(WordType.Undefined));
         }
     }
@@ -285,9 +285,9 @@ namespace Calvimex.Terminology.Settings
                 {
                     case WordType.Abbreviation:
                         return Properties.Resources._STR_TERMTYPE_ABBREVIATIONS;
-                    case WordType.Stop:
+                    case WordType.StopWord:
                         return Properties.Resources._STR_TERMTYPE_STOPWORDS;
-                    case WordType.DoNot:
+                    case WordType.Dont:
                         return Properties.Resources._STR_TERMTYPE_DONTS;
                     case WordType.Term:
                         return Properties.Resources._STR_TERMTYPE_TERMS;
@@ -354,7 +354,7 @@ namespace Calvimex.Terminology.Settings
 
 
         /// <summary>
-        /// Sets the defaults for the current word type. Only DoNot sets MarkType to true. A type
+        /// Sets the defaults for the current word type. Only Dont sets MarkType to true. A type
         /// not listed in the switch keeps the values it already has.
         /// </summary>
         public void ResetToDefault()
@@ -366,12 +366,12 @@ namespace Calvimex.Terminology.Settings
                     Color = "Green";
                     MarkType = false;
                     break;
-                case WordType.DoNot:
+                case WordType.Dont:
                     CharacterFormat = "_FNTerm_Dont";
                     Color = "Red";
                     MarkType = true;
                     break;
-                case WordType.Stop:
+                case WordType.StopWord:
                     CharacterFormat = "_FNTerm_Stop";
                     Color = "Magenta";
                     MarkType = false;

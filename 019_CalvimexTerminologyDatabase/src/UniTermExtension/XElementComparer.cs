@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Calvimex.Terminology.DataTypes.Interfaces;
-using Calvimex.Terminology.Interfaces;
 using System.Xml.Linq;
 using Calvimex.Terminology.Settings;
 
