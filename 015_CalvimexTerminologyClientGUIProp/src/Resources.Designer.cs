@@ -111,6 +111,15 @@ namespace Calvimex.Terminology.Client.GUI.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Databases.
+        /// </summary>
+        internal static string _STR_DATABASES_TEXT {
+            get {
+                return ResourceManager.GetString("_STR_DATABASES_TEXT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Text search engine internal error.
         /// </summary>
         internal static string _STR_FINDERR_INTERNALERROR {
@@ -161,6 +170,33 @@ namespace Calvimex.Terminology.Client.GUI.Properties {
         internal static string _STR_FINDERR_SUCCESS_REPLACEDALL {
             get {
                 return ResourceManager.GetString("_STR_FINDERR_SUCCESS_REPLACEDALL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Add Database.
+        /// </summary>
+        internal static string _STR_MENU_ADDDATABASE {
+            get {
+                return ResourceManager.GetString("_STR_MENU_ADDDATABASE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Add Language.
+        /// </summary>
+        internal static string _STR_MENU_ADDLANGUAGE {
+            get {
+                return ResourceManager.GetString("_STR_MENU_ADDLANGUAGE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Add Region.
+        /// </summary>
+        internal static string _STR_MENU_ADDREGION {
+            get {
+                return ResourceManager.GetString("_STR_MENU_ADDREGION", resourceCulture);
             }
         }
         
@@ -234,6 +270,46 @@ namespace Calvimex.Terminology.Client.GUI.Properties {
         internal static System.Drawing.Bitmap CollapseAll {
             get {
                 object obj = ResourceManager.GetObject("CollapseAll", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static System.Drawing.Icon db {
+            get {
+                object obj = ResourceManager.GetObject("db", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static System.Drawing.Icon dbs {
+            get {
+                object obj = ResourceManager.GetObject("dbs", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static System.Drawing.Icon Disco {
+            get {
+                object obj = ResourceManager.GetObject("Disco", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Dont {
+            get {
+                object obj = ResourceManager.GetObject("Dont", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -319,6 +395,16 @@ namespace Calvimex.Terminology.Client.GUI.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
+        /// </summary>
+        internal static System.Drawing.Icon Globe {
+            get {
+                object obj = ResourceManager.GetObject("Globe", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap Replace {
@@ -344,6 +430,26 @@ namespace Calvimex.Terminology.Client.GUI.Properties {
         internal static System.Drawing.Bitmap SaveResult {
             get {
                 object obj = ResourceManager.GetObject("SaveResult", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap TaskInspectorWarning {
+            get {
+                object obj = ResourceManager.GetObject("TaskInspectorWarning", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Term {
+            get {
+                object obj = ResourceManager.GetObject("Term", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }

@@ -44,8 +44,8 @@ namespace Calvimex.Terminology.Client.GUI
             foreach (var word in data)
             {
                 
-                // Only Invalid gets the forbidden icon; every other type shows the term icon.
-                if (word.Type== WordType.Invalid)
+                // Only Dont gets the forbidden icon; every other type shows the term icon.
+                if (word.Type== WordType.Dont)
                 {
                     lbInputData.Items.Add(new ImageListBoxItem(word.Text, 1));
                 }
