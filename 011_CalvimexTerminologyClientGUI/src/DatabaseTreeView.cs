@@ -314,8 +314,7 @@ namespace Calvimex.Terminology.Client.GUI
             }
             else
             {
-                SelectNodeByName(node, settings.Language.Name);
-                SelectNodeByName(node, settings.Language.Region);
+                SelectNodeByName(SelectNodeByName(node, settings.Language.Name), settings.Language.Region);
             }
         }
 
