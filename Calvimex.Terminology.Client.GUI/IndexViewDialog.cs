@@ -208,19 +208,22 @@ namespace Calvimex.Terminology.Client.GUI
             this.btExpandAll = AddButton(Resources._LAB_ACTION_EXPANDALL, Resources.ExpandAll, (sender, e) => tvIndex.ExpandAll());
             this.btCollapseAll = AddButton(Resources._LAB_ACTION_COLLAPSEALL, Resources.CollapseAll, (sender, e) => tvIndex.CollapseAll());
             this.toolStrip.Items.Add(new ToolStripSeparator());
-            this.tbFilter = new ToolStripTextBox();
-            this.tbFilter.TextChanged += (sender, e) => { if (btFilter.Checked) BuildTree(); };
-            this.toolStrip.Items.Add(this.tbFilter);
-            this.btFilter = AddButton(Resources._LAB_ACTION_FILTER, null, null);
-            this.btFilter.ToolTipText = Resources._TOOLTIP_ACTION_FILTER;
-            this.btFilter.CheckOnClick = true;
-            this.btFilter.CheckedChanged += (sender, e) => BuildTree();
-            this.toolStrip.Items.Add(new ToolStripSeparator());
             this.btFindNext = AddButton(Resources._LAB_ACTION_FINDNEXT, Resources.FindNext, (sender, e) => ExecuteFindAction(SearchType.Find));
             this.btReplace = AddButton(Resources._LAB_ACTION_REPLACE, Resources.Replace, (sender, e) => ExecuteFindAction(SearchType.Replace));
             this.btReplaceAll = AddButton(Resources._LAB_ACTION_REPLACEALL, Resources.ReplaceAll, (sender, e) => ExecuteFindAction(SearchType.ReplaceAll));
             this.toolStrip.Items.Add(new ToolStripSeparator());
             this.btSaveResult = AddButton(Resources._LAB_ACTION_SAVERESULT, Resources.SaveResult, (sender, e) => { var evt = SaveResultClick; if (evt != null) evt(this, EventArgs.Empty); });
+            // The filter box comes last: Mono leaves a hosted text box out of the layout of the items after it.
+            this.toolStrip.Items.Add(new ToolStripSeparator());
+            this.btFilter = AddButton(Resources._LAB_ACTION_FILTER, null, null);
+            this.btFilter.ToolTipText = Resources._TOOLTIP_ACTION_FILTER;
+            this.btFilter.CheckOnClick = true;
+            this.btFilter.CheckedChanged += (sender, e) => BuildTree();
+            this.tbFilter = new ToolStripTextBox();
+            this.tbFilter.AutoSize = false;
+            this.tbFilter.Size = new Size(100, 23);
+            this.tbFilter.TextChanged += (sender, e) => { if (btFilter.Checked) BuildTree(); };
+            this.toolStrip.Items.Add(this.tbFilter);
             this.toolStrip.Dock = DockStyle.Top;
             this.toolStrip.LayoutStyle = ToolStripLayoutStyle.Flow;
 
@@ -235,7 +238,7 @@ namespace Calvimex.Terminology.Client.GUI
             this.Controls.Add(this.toolStrip);
             this.Controls.Add(this.pbBanner);
             this.Controls.Add(this.statusStrip);
-            this.ClientSize = new Size(460, 520);
+            this.ClientSize = new Size(520, 520);
             this.Icon = Resources.FN10Icon;
             this.HelpButton = true;
             this.MaximizeBox = false;
