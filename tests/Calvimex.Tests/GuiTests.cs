@@ -120,18 +120,8 @@ namespace Calvimex.Tests
         private static void AddThroughMenu(DatabaseTreeView tree, TreeNode node, Action<AddDatabaseDialog> fill)
         {
             tree.SelectedNode = node;
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                AddDatabaseDialog dlg = Application.OpenForms.OfType<AddDatabaseDialog>().FirstOrDefault();
-                if (dlg == null || !dlg.Visible) return;
-                timer.Stop();
-                fill(dlg);
-                ((Button)dlg.AcceptButton).PerformClick();
-            };
-            timer.Start();
-            tree.ContextMenuStrip.Items.Cast<ToolStripItem>().Single().PerformClick();
-            timer.Dispose();
+            using (TestData.WhenShown(f => f is AddDatabaseDialog, f => { fill((AddDatabaseDialog)f); ((Button)f.AcceptButton).PerformClick(); }))
+                tree.ContextMenuStrip.Items.Cast<ToolStripItem>().Single().PerformClick();
         }
 
         [Fact]
@@ -245,7 +235,7 @@ namespace Calvimex.Tests
         {
             IChecker checker = TestData.Checker(TestData.Copy("Xml"), "Product");
             var controller = new InputResultDialogController(checker, new IndexerSettings());
-            Func<InputResultDialog> dialog = () => Application.OpenForms.OfType<InputResultDialog>().SingleOrDefault();
+            Func<InputResultDialog> dialog = () => System.Windows.Forms.Application.OpenForms.OfType<InputResultDialog>().SingleOrDefault();
 
             foreach (char c in "q")
                 controller.Check(c, IntPtr.Zero);

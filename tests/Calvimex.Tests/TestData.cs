@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Calvimex.FrameWork;
 using Calvimex.Terminology;
 using Calvimex.Terminology.Settings;
@@ -44,6 +46,32 @@ namespace Calvimex.Tests
             checker.DataSourceFactory.TypeKey = typeKey;
             checker.ReadData(checker.DataSourceFactory.CreateNewDataSourceSettings(name));
             return checker;
+        }
+
+        /// <summary>
+        /// Acts on the first visible form that fits once a message loop runs (a modal dialog's);
+        /// a failing action closes the form so that no test waits on it and its checks fail.
+        /// </summary>
+        public static Timer WhenShown(Func<Form, bool> fits, Action<Form> act)
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form form = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && fits(f));
+                if (form == null)
+                    return;
+                timer.Dispose();
+                try
+                {
+                    act(form);
+                }
+                catch
+                {
+                    form.Close();
+                }
+            };
+            timer.Start();
+            return timer;
         }
 
         /// <summary> Hooks the indexer to the checker the way IChecker says its handlers fit </summary>
