@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Calvimex.FrameWork;
 using Calvimex.Terminology;
 using Calvimex.Terminology.Settings;
@@ -36,6 +37,38 @@ namespace Calvimex.Tests
                 File.Copy(file, copy);
             }
             return target;
+        }
+
+        /// <summary> The user settings file of the application named editor, with APPDATA the folder </summary>
+        public static string UserSettings(string folder, string editor)
+        {
+            return Path.Combine(folder, "SQUIDDS", "Calvimex", "1.0", "TermCheck", "Config", "Usersettings" + editor + ".xml");
+        }
+
+        /// <summary>
+        /// A copy of the application config file in the folder, with the folder as database folder of
+        /// the database type, and user settings of the application named editor that remember the
+        /// database (none when null)
+        /// </summary>
+        public static string Configure(string folder, string databaseType, string database, string editor)
+        {
+            XDocument config = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calvimex.Terminology.Application.dll.config"));
+            foreach (XElement property in config.Descendants("property").Where(p => (string)p.Attribute("name") == "ConnectionString"))
+                property.SetAttributeValue("value", folder);
+            foreach (XElement dependency in config.Descendants("property").Where(p => (string)p.Attribute("name") == "DataSourceFactory").Elements("dependency"))
+                dependency.SetAttributeValue("name", databaseType);
+            string configFile = Path.Combine(folder, "app.config");
+            config.Save(configFile);
+            if (database != null)
+            {
+                string userSettings = UserSettings(folder, editor);
+                Directory.CreateDirectory(Path.GetDirectoryName(userSettings));
+                var factory = new XmlFileDataSourceFactory { ConnectionString = folder };
+                var settings = new Configuration(factory) { CheckerSettings = new CheckerSettings(), IndexerSettings = new IndexerSettings(), RememberDatabaseSetting = true };
+                settings.CurrentDataSourceSetting = factory.CreateNewDataSourceSettings(database);
+                File.WriteAllText(userSettings, settings.Serialize());
+            }
+            return configFile;
         }
 
         /// <summary> The checker of the test config, reading database name from the folder </summary>
