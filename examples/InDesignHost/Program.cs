@@ -34,7 +34,15 @@ public static unsafe class Program
                     bridge.ShowOptions();
                     break;
                 case "help":
-                    Console.WriteLine("ShowHelp: " + bridge.ShowHelp());
+                    // ShowHelp lets the shell's error through to the host.
+                    try
+                    {
+                        Console.WriteLine("ShowHelp: " + bridge.ShowHelp());
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine("ShowHelp: " + e.Message);
+                    }
                     break;
                 case "activate":
                     Console.WriteLine("ActivateLicense: " + bridge.ActivateLicense());
