@@ -1,10 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Calvimex.FrameWork.Utilities.Contrlos;
-using Calvimex.Terminology.Client.Interfaces;
 using Calvimex.Terminology.DataTypes;
-using Calvimex.Terminology.DataTypes.Interfaces;
 using Calvimex.Terminology.Settings;
 using System.ComponentModel;
 
@@ -105,7 +102,7 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 			{
 				internalResult = Mark(searchWord, color);
 				result.Matches += internalResult.Matches;
-			} while (internalResult.Error == FindReplaceError.Nothing);
+			} while (internalResult.Error == FindReplaceError.Success);
 
 			rtClipboardContent.SelectionStart = 0;
 			rtClipboardContent.SelectionLength = 0;
@@ -121,7 +118,7 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 		public FindReplaceResult Mark(IWord searchWord, Color color)
 		{
 			FindReplaceResult result = Find(searchWord);
-			if (result.Error != FindReplaceError.Nothing)
+			if (result.Error != FindReplaceError.Success)
 				return result;
 
 			// Colours the text that Find has just selected.
@@ -167,7 +164,7 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 			var startPosition = rtClipboardContent.SelectionStart + rtClipboardContent.SelectionLength;
 			if (startPosition == rtClipboardContent.SelectionStart + rtClipboardContent.Text.Length)
 			{
-				result.Error = FindReplaceError.TreatBackwards;
+				result.Error = FindReplaceError.NoMatch;
 				_lastFoundPosition = 0;
 				return result;
 			}
@@ -177,7 +174,7 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 			// nothing more is found.
 			if (posFound < _lastFoundPosition)
 			{
-				result.Error = FindReplaceError.TreatBackwards;
+				result.Error = FindReplaceError.NoMatch;
 				_lastFoundPosition = 0;
 				return result;
 			}
@@ -186,12 +183,12 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 			{
 				_lastFoundPosition = posFound;
 				rtClipboardContent.Select(posFound, searchWord.Text.Length);
-				result.Error = FindReplaceError.Nothing;
+				result.Error = FindReplaceError.Success;
 				result.Matches += 1;
 			}
 			else
 			{
-				result.Error = FindReplaceError.TreatBackwards;
+				result.Error = FindReplaceError.NoMatch;
 				_lastFoundPosition = 0;
 			}
 
@@ -204,7 +201,7 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 			Show();
 
 			FindReplaceResult result = Find(searchWord);
-			if (result.Error != FindReplaceError.Nothing)
+			if (result.Error != FindReplaceError.Success)
 				return result;
 
 			// Inserting the replacement leaves the caret after it, so the next Find resumes past
@@ -225,7 +222,7 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 			{
 				internalResult = Replace(searchWord, replaceWord);
 				result.Matches += internalResult.Matches;
-			} while (internalResult.Error == FindReplaceError.Nothing);
+			} while (internalResult.Error == FindReplaceError.Success);
 
 			return result;
 		}

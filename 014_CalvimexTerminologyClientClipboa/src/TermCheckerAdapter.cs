@@ -3,7 +3,6 @@ using System.IO;
 using System.Threading;
 using Calvimex.FrameWork.Licensing;
 using Calvimex.FrameWork;
-using Calvimex.Terminology.Client.Interfaces;
 using Calvimex.Terminology.DataTypes;
 using System.Linq;
 using Calvimex.Terminology.Settings;
@@ -91,7 +90,7 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 					if (IsInit)
 					{
 						// The licence module depends on the product edition.
-						if (_termapp.Product == ProductType.TermCheckPlus)
+						if (_termapp.Product == ProductType.CalvimexTermCheckPlus)
 							return _termapp.LicenseValidator.GetModule("FNTermCheckPlusClipboardListener");
 						return _termapp.LicenseValidator.GetModule("FNTermCheckClipboardListener");
 					}
