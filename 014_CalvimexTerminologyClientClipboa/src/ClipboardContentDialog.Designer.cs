@@ -21,7 +21,7 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 			this.toolStrip1 = new System.Windows.Forms.ToolStrip();
 			this.tbCopyToClipboard = new System.Windows.Forms.ToolStripButton();
 			this.panel1 = new System.Windows.Forms.Panel();
-			this.rtClipboardContent = new System.Windows.Forms.RichTextBox();
+			this.rtClipboardContent = new MarkingRichTextBox();
 			this.toolStrip1.SuspendLayout();
 			this.panel1.SuspendLayout();
 			this.SuspendLayout();
@@ -72,6 +72,6 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 		private System.Windows.Forms.ToolStrip toolStrip1;
 		private System.Windows.Forms.ToolStripButton tbCopyToClipboard;
 		private System.Windows.Forms.Panel panel1;
-		private System.Windows.Forms.RichTextBox rtClipboardContent;
+		private MarkingRichTextBox rtClipboardContent;
 	}
 }
