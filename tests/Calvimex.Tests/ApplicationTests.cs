@@ -59,27 +59,14 @@ namespace Calvimex.Tests
 
         private string UserSettings
         {
-            get { return Path.Combine(_folder, "SQUIDDS", "Calvimex", "1.0", "TermCheck", "Config", "Usersettings" + Editor + ".xml"); }
+            get { return TestData.UserSettings(_folder, Editor); }
         }
 
         /// <summary> The application as a client starts it, on the database type, remembering the database </summary>
         private IApplication Start(string databaseType = "Xml", string database = "Product")
         {
-            XDocument config = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calvimex.Terminology.Application.dll.config"));
-            foreach (XElement property in config.Descendants("property").Where(p => (string)p.Attribute("name") == "ConnectionString"))
-                property.SetAttributeValue("value", _folder);
-            foreach (XElement dependency in config.Descendants("property").Where(p => (string)p.Attribute("name") == "DataSourceFactory").Elements("dependency"))
-                dependency.SetAttributeValue("name", databaseType);
             string configFile = Path.Combine(_folder, "app.config");
-            config.Save(configFile);
-            if (database != null)
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(UserSettings));
-                var factory = new XmlFileDataSourceFactory { ConnectionString = _folder };
-                var settings = new Configuration(factory) { CheckerSettings = new CheckerSettings(), IndexerSettings = new IndexerSettings(), RememberDatabaseSetting = true };
-                settings.CurrentDataSourceSetting = factory.CreateNewDataSourceSettings(database);
-                File.WriteAllText(UserSettings, settings.Serialize());
-            }
+            TestData.Configure(_folder, configFile, Editor, databaseType, database);
 
             IApplication application = ObjectBuilder.Resolve<IApplication>(Editor, "TermApplication", configFile, Editor);
             application.Init(_client);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Calvimex.FrameWork;
 using Calvimex.Terminology;
 using Calvimex.Terminology.Settings;
@@ -72,6 +73,35 @@ namespace Calvimex.Tests
             };
             timer.Start();
             return timer;
+        }
+
+        /// <summary> The user settings file of an editor's application, with APPDATA at the folder </summary>
+        public static string UserSettings(string folder, string editor)
+        {
+            return Path.Combine(folder, "SQUIDDS", "Calvimex", "1.0", "TermCheck", "Config", "Usersettings" + editor + ".xml");
+        }
+
+        /// <summary>
+        /// Writes the application config file as the installer sets it (database folder and type) and,
+        /// unless database is null, user settings that remember the database.
+        /// </summary>
+        public static void Configure(string folder, string configFile, string editor, string databaseType = "Xml", string database = "Product")
+        {
+            XDocument config = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calvimex.Terminology.Application.dll.config"));
+            foreach (XElement property in config.Descendants("property").Where(p => (string)p.Attribute("name") == "ConnectionString"))
+                property.SetAttributeValue("value", folder);
+            foreach (XElement dependency in config.Descendants("property").Where(p => (string)p.Attribute("name") == "DataSourceFactory").Elements("dependency"))
+                dependency.SetAttributeValue("name", databaseType);
+            config.Save(configFile);
+            if (database != null)
+            {
+                string userSettings = UserSettings(folder, editor);
+                Directory.CreateDirectory(Path.GetDirectoryName(userSettings));
+                var factory = new XmlFileDataSourceFactory { ConnectionString = folder };
+                var settings = new Configuration(factory) { CheckerSettings = new CheckerSettings(), IndexerSettings = new IndexerSettings(), RememberDatabaseSetting = true };
+                settings.CurrentDataSourceSetting = factory.CreateNewDataSourceSettings(database);
+                File.WriteAllText(userSettings, settings.Serialize());
+            }
         }
 
         /// <summary> Hooks the indexer to the checker the way IChecker says its handlers fit </summary>
