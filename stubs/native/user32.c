@@ -19,6 +19,8 @@ extern void *mono_class_get_method_from_name(void *klass, const char *name, int 
 extern void *mono_runtime_invoke(void *method, void *obj, void **params, void **exc);
 extern void *mono_object_unbox(void *obj);
 
+/* ---- Message delivery (SendMessage) ---- */
+
 intptr_t SendMessage(intptr_t hWnd, int32_t msg, intptr_t wParam, intptr_t lParam)
 {
     static void *method;
