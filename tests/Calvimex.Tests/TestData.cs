@@ -48,16 +48,16 @@ namespace Calvimex.Tests
         /// <summary>
         /// A copy of the application config file in the folder, with the folder as database folder of
         /// the database type, and user settings of the application named editor that remember the
-        /// database (none when null)
+        /// database (none when null); the config goes to configFile when given
         /// </summary>
-        public static string Configure(string folder, string databaseType, string database, string editor)
+        public static string Configure(string folder, string databaseType, string database, string editor, string configFile = null)
         {
             XDocument config = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calvimex.Terminology.Application.dll.config"));
             foreach (XElement property in config.Descendants("property").Where(p => (string)p.Attribute("name") == "ConnectionString"))
                 property.SetAttributeValue("value", folder);
             foreach (XElement dependency in config.Descendants("property").Where(p => (string)p.Attribute("name") == "DataSourceFactory").Elements("dependency"))
                 dependency.SetAttributeValue("name", databaseType);
-            string configFile = Path.Combine(folder, "app.config");
+            configFile = configFile ?? Path.Combine(folder, "app.config");
             config.Save(configFile);
             if (database != null)
             {
