@@ -3,13 +3,9 @@ using System.Windows.Forms;
 using Microsoft.Office.Interop.Word;
 using Microsoft.Office.Core;
 
-using Calvimex.Terminology.Client.Options;
 using Calvimex.Terminology.Client.MSOffice.Word2010.Plugin;
 using Calvimex.FrameWork.Utilities;
-using Calvimex.FrameWork.Utilities.Windows.Forms;
 
-using Calvimex.Terminology.Client.MSOffice.MSWord.UIParts;
-using Calvimex.Terminology.Client.MSOffice.Common;
 using Microsoft.Office.Tools.Word;
 
 namespace Calvimex.Terminology.Client.MSOffice.MSWord

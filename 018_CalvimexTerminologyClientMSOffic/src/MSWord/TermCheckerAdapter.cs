@@ -138,7 +138,7 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord
                 if (IsInit)
                 {
                     // The license module depends on the product edition.
-                    if (_termapp.Product == ProductType.FNTermCheckPlus)
+                    if (_termapp.Product == ProductType.CalvimexTermCheckPlus)
                         return _termapp.LicenseValidator.GetModule("FNTermCheckPlusWord");
                     else
                         return _termapp.LicenseValidator.GetModule("FNTermCheckWord");

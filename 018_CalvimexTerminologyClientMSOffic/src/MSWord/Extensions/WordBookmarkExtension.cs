@@ -26,5 +26,16 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
             return bookmark.Range.Document.GetStyle(name);
 
         }
+
+        /// <summary>
+        /// Gives the bookmark's text back the character style its name keeps, then deletes it.
+        /// </summary>
+        internal static void ClearAndDelete(this Bookmark bookmark)
+        {
+            Style style = bookmark.GetCharFmt();
+            if (style != null)
+                bookmark.Range.Style = style;
+            bookmark.Delete();
+        }
     }
 }

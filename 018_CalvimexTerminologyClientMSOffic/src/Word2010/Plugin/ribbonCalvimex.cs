@@ -15,8 +15,8 @@ namespace Calvimex.Terminology.Client.MSOffice.Word2010.Plugin
 
         private void btToogleLiveCheck_Click(object sender, RibbonControlEventArgs e)
         {
-            // The toggle has already flipped Checked before this handler runs, so only the label
-            // needs updating.
+            // The toggle has already flipped Checked before this handler runs; the label and live
+            // checking follow it.
             this.ActivateDeactivateLiveCheck();
         }
 
@@ -34,7 +34,8 @@ namespace Calvimex.Terminology.Client.MSOffice.Word2010.Plugin
         /// </summary>
         private void ActivateDeactivateLiveCheck()
         {
-            // Only the label follows the state here; nothing else is switched on or off.
+            // The label and live checking (the keyboard hook) follow the state.
+            MSWord.TermCheckerAdapter.LiveCheckEnabled = this.btToogleLiveCheck.Checked;
             if (this.btToogleLiveCheck.Checked == true)
             {
                 this.btToogleLiveCheck.Label = Properties.Resources.btLiveCheckEnabled;

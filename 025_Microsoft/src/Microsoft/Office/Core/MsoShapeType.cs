@@ -6,7 +6,6 @@ namespace Microsoft.Office.Core
     /// These values are compared with what Word reports for Shape.Type, so they must stay exactly
     /// as they are.
     /// </summary>
-    [TypeIdentifier("2df8d04c-5bfa-101b-bde5-00aa0044de52", "Microsoft.Office.Core.MsoShapeType")]
     public enum MsoShapeType
     {
         /// <summary>

@@ -75,7 +75,7 @@ namespace Calvimex.Terminology.MSOffice.Word
                 object index = i;
                 // Each item goes through the shape dispatcher, so a group or canvas inside a
                 // canvas is searched too.
-                foreach (Microsoft.Office.Interop.Word.Range subRange in Split(canvasShapes[ref index]))
+                foreach (Microsoft.Office.Interop.Word.Range subRange in Split(canvasShapes[index]))
                 {
                     range = subRange;
                     yield return range;
@@ -94,7 +94,7 @@ namespace Calvimex.Terminology.MSOffice.Word
                 // The custom object model requires to pass the index as an object. See http://msdn.microsoft.com/en-us/library/ewya2879.aspx
                 object index = i;
                 // A nested group or canvas recurses through the shape dispatcher again.
-                foreach (Microsoft.Office.Interop.Word.Range subRange in Split(groupShapes[ref index]))
+                foreach (Microsoft.Office.Interop.Word.Range subRange in Split(groupShapes[index]))
                 {
                     range = subRange;
                     yield return range;

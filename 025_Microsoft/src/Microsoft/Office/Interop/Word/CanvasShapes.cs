@@ -7,7 +7,7 @@ namespace Microsoft.Office.Interop.Word
     /// <summary>
     /// The GUID must match the COM interface, or the cast of the Word object fails.
     /// </summary>
-    [ComImport, Guid("396F9073-F9FD-11D3-8EA0-0050049A1A01"), TypeIdentifier]
+    [ComImport, Guid("396F9073-F9FD-11D3-8EA0-0050049A1A01")]
     public interface CanvasShapes : IEnumerable
     {
         /// <summary>
@@ -15,7 +15,7 @@ namespace Microsoft.Office.Interop.Word
         /// id is not.
         /// </summary>
         [DispId(0)]
-        Shape this[[In, MarshalAs(UnmanagedType.Struct)] ref object Index] { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        Shape this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.Interface)] get; }
         [DispId(2)]
         int Count { get; }
     }

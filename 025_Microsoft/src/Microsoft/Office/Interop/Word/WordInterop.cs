@@ -9,10 +9,11 @@ namespace Microsoft.Office.Interop.Word
   
 
     /// <summary>
-    /// Embedded COM type: only the members declared here are callable, and each is bound by its
-    /// DispId, so the ids must match the Word type library.
+    /// COM type (no longer embedded: the Office stand-in implements it): only the members declared
+    /// in its parts are callable, and each is bound by its DispId, so the ids must match the Word
+    /// type library.
     /// </summary>
-    [ComImport, Guid("000209B6-0000-0000-C000-000000000046"), TypeIdentifier]
+    [ComImport, Guid("000209B6-0000-0000-C000-000000000046")]
     public interface GroupShapes :  IEnumerable
     {
         [DispId(2)]
@@ -26,8 +27,8 @@ namespace Microsoft.Office.Interop.Word
     /// <summary>
     /// Text is the default member, so DispId 0 is used for both the getter and the setter.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("0002095E-0000-0000-C000-000000000046"), DefaultMember("Text")]
-    public interface Range
+    [ComImport, Guid("0002095E-0000-0000-C000-000000000046"), DefaultMember("Text")]
+    public partial interface Range
     {
         [return: MarshalAs(UnmanagedType.BStr)]
         [DispId(0)]
@@ -40,8 +41,8 @@ namespace Microsoft.Office.Interop.Word
     }
     
     
-    [TypeIdentifier, DefaultMember("Text"), ComImport, Guid("00020975-0000-0000-C000-000000000046")]
-    public interface Selection
+    [DefaultMember("Text"), ComImport, Guid("00020975-0000-0000-C000-000000000046")]
+    public partial interface Selection
     {
         [return: MarshalAs(UnmanagedType.Interface)]
         [DispId(400)]
@@ -53,8 +54,8 @@ namespace Microsoft.Office.Interop.Word
     }
     
     
-    [ComImport, TypeIdentifier, Guid("000209A0-0000-0000-C000-000000000046")]
-    public interface Shape
+    [ComImport, Guid("000209A0-0000-0000-C000-000000000046")]
+    public partial interface Shape
     {
         [return: MarshalAs(UnmanagedType.Interface)]
         [DispId(0x6c)]
@@ -77,7 +78,7 @@ namespace Microsoft.Office.Interop.Word
     }
     
     
-    [ComImport, DefaultMember("Item"), Guid("000209B5-0000-0000-C000-000000000046"), TypeIdentifier]
+    [ComImport, DefaultMember("Item"), Guid("000209B5-0000-0000-C000-000000000046")]
     public interface ShapeRange :  IEnumerable
     {
         /// <summary>
@@ -91,7 +92,7 @@ namespace Microsoft.Office.Interop.Word
     }
     
     
-    [TypeIdentifier, Guid("000209B2-0000-0000-C000-000000000046"), ComImport]
+    [Guid("000209B2-0000-0000-C000-000000000046"), ComImport]
     public interface TextFrame
     {
         [return: MarshalAs(UnmanagedType.Interface)]
