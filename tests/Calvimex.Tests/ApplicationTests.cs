@@ -59,39 +59,22 @@ namespace Calvimex.Tests
 
         private string UserSettings
         {
-            get { return Path.Combine(_folder, "SQUIDDS", "Calvimex", "1.0", "TermCheck", "Config", "Usersettings" + Editor + ".xml"); }
+            get { return TestData.UserSettings(_folder, Editor); }
         }
 
         /// <summary> The application as a client starts it, on the database type, remembering the database </summary>
         private IApplication Start(string databaseType = "Xml", string database = "Product")
         {
-            XDocument config = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calvimex.Terminology.Application.dll.config"));
-            foreach (XElement property in config.Descendants("property").Where(p => (string)p.Attribute("name") == "ConnectionString"))
-                property.SetAttributeValue("value", _folder);
-            foreach (XElement dependency in config.Descendants("property").Where(p => (string)p.Attribute("name") == "DataSourceFactory").Elements("dependency"))
-                dependency.SetAttributeValue("name", databaseType);
             string configFile = Path.Combine(_folder, "app.config");
-            config.Save(configFile);
+            TestData.Configure(configFile, _folder, databaseType);
             if (database != null)
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(UserSettings));
-                var factory = new XmlFileDataSourceFactory { ConnectionString = _folder };
-                var settings = new Configuration(factory) { CheckerSettings = new CheckerSettings(), IndexerSettings = new IndexerSettings(), RememberDatabaseSetting = true };
-                settings.CurrentDataSourceSetting = factory.CreateNewDataSourceSettings(database);
-                File.WriteAllText(UserSettings, settings.Serialize());
-            }
+                TestData.RememberDatabase(_folder, Editor, database);
 
             IApplication application = ObjectBuilder.Resolve<IApplication>(Editor, "TermApplication", configFile, Editor);
             application.Init(_client);
             application.HWND = _owner.Handle.ToInt32();
             application.Language = "de-DE";
             return application;
-        }
-
-        private static T Find<T>(Control parent, string name = null) where T : Control
-        {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c as T }.Concat(new[] { Find<T>(c, name) }))
-                .FirstOrDefault(c => c != null && (name == null || c.Name == name));
         }
 
         private static string GuiText(string name)
@@ -160,7 +143,7 @@ namespace Calvimex.Tests
 
             InputResultDialog dialog = Forms.OpenForms.OfType<InputResultDialog>().Single();
             Assert.True(dialog.Visible);
-            Assert.Equal(new[] { "Widget" }, Find<ListBox>(dialog).Items.Cast<object>().Select(i => i.ToString()));
+            Assert.Equal(new[] { "Widget" }, TestData.Find<ListBox>(dialog).Items.Cast<object>().Select(i => i.ToString()));
 
             application.CheckInput('x', IntPtr.Zero);
             Assert.False(dialog.Visible);
@@ -196,7 +179,7 @@ namespace Calvimex.Tests
             TestData.WhenShown(f => f is DatabaseSelectionDialog, f =>
             {
                 var dialog = (DatabaseSelectionDialog)f;
-                TreeView tree = Find<TreeView>(dialog);
+                TreeView tree = TestData.Find<TreeView>(dialog);
                 tree.SelectedNode = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text == "Product");
                 dialog.cbKeepDefault.Checked = true;
                 dialog.Controls.Find("OkBt", true).OfType<Button>().Single().PerformClick();
@@ -215,18 +198,18 @@ namespace Calvimex.Tests
         {
             Start().Indicate("the Gadget");
             IndexViewDialog view = Forms.OpenForms.OfType<IndexViewDialog>().Single();
-            TreeView tree = Find<TreeView>(view);
+            TreeView tree = TestData.Find<TreeView>(view);
             tree.SelectedNode = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Text == "gadget");
-            ToolStripItem findNext = Find<ToolStrip>(view).Items.Cast<ToolStripItem>().Single(i => i.Text == "Find Next");
+            ToolStripItem findNext = TestData.Find<ToolStrip>(view).Items.Cast<ToolStripItem>().Single(i => i.Text == "Find Next");
 
             findNext.PerformClick();
             Assert.Equal(new[] { "Find gadget" }, _client.Calls);
-            Assert.Contains(Find<StatusStrip>(view).Items.Cast<ToolStripItem>(), i => i.Text == GuiText("_STR_FINDERR_NOMATCH"));
+            Assert.Contains(TestData.Find<StatusStrip>(view).Items.Cast<ToolStripItem>(), i => i.Text == GuiText("_STR_FINDERR_NOMATCH"));
 
             _client.Throws = true;
             TestData.WhenShown(f => f.GetType().Name == "MessageBoxForm", f => f.Close());
             findNext.PerformClick();
-            Assert.Contains(Find<StatusStrip>(view).Items.Cast<ToolStripItem>(), i => i.Text == GuiText("_STR_FINDERR_INTERNALERROR"));
+            Assert.Contains(TestData.Find<StatusStrip>(view).Items.Cast<ToolStripItem>(), i => i.Text == GuiText("_STR_FINDERR_INTERNALERROR"));
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Calvimex.FrameWork;
 using Calvimex.Terminology;
 using Calvimex.Terminology.Settings;
@@ -72,6 +73,42 @@ namespace Calvimex.Tests
             };
             timer.Start();
             return timer;
+        }
+
+        /// <summary> The user settings file of the editor under the APPDATA folder </summary>
+        public static string UserSettings(string appData, string editor)
+        {
+            return Path.Combine(appData, "SQUIDDS", "Calvimex", "1.0", "TermCheck", "Config", "Usersettings" + editor + ".xml");
+        }
+
+        /// <summary> Writes the application config of bin/ to the file, with the database folder and type as the installer sets them </summary>
+        public static void Configure(string configFile, string folder, string databaseType)
+        {
+            XDocument config = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calvimex.Terminology.Application.dll.config"));
+            foreach (XElement property in config.Descendants("property").Where(p => (string)p.Attribute("name") == "ConnectionString"))
+                property.SetAttributeValue("value", folder);
+            foreach (XElement dependency in config.Descendants("property").Where(p => (string)p.Attribute("name") == "DataSourceFactory").Elements("dependency"))
+                dependency.SetAttributeValue("name", databaseType);
+            config.Save(configFile);
+        }
+
+        /// <summary> User settings of the editor that remember the database, so no selection dialog appears </summary>
+        public static void RememberDatabase(string folder, string editor, string database, Action<Configuration> change = null)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(UserSettings(folder, editor)));
+            var factory = new XmlFileDataSourceFactory { ConnectionString = folder };
+            var settings = new Configuration(factory) { CheckerSettings = new CheckerSettings(), IndexerSettings = new IndexerSettings(), RememberDatabaseSetting = true };
+            settings.CurrentDataSourceSetting = factory.CreateNewDataSourceSettings(database);
+            if (change != null)
+                change(settings);
+            File.WriteAllText(UserSettings(folder, editor), settings.Serialize());
+        }
+
+        /// <summary> The first control of the type (and name) inside the parent </summary>
+        public static T Find<T>(Control parent, string name = null) where T : Control
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c as T }.Concat(new[] { Find<T>(c, name) }))
+                .FirstOrDefault(c => c != null && (name == null || c.Name == name));
         }
 
         /// <summary> Hooks the indexer to the checker the way IChecker says its handlers fit </summary>
