@@ -73,12 +73,6 @@ namespace Calvimex.Tests
             return application;
         }
 
-        private static T Find<T>(Control parent, string name = null) where T : Control
-        {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c as T }.Concat(new[] { Find<T>(c, name) }))
-                .FirstOrDefault(c => c != null && (name == null || c.Name == name));
-        }
-
         private static string GuiText(string name)
         {
             return new System.Resources.ResourceManager("Calvimex.Terminology.Client.GUI.Properties.Resources", typeof(IndexViewDialog).Assembly).GetString(name);
@@ -145,7 +139,7 @@ namespace Calvimex.Tests
 
             InputResultDialog dialog = Forms.OpenForms.OfType<InputResultDialog>().Single();
             Assert.True(dialog.Visible);
-            Assert.Equal(new[] { "Widget" }, Find<ListBox>(dialog).Items.Cast<object>().Select(i => i.ToString()));
+            Assert.Equal(new[] { "Widget" }, TestData.Find<ListBox>(dialog).Items.Cast<object>().Select(i => i.ToString()));
 
             application.CheckInput('x', IntPtr.Zero);
             Assert.False(dialog.Visible);
@@ -181,7 +175,7 @@ namespace Calvimex.Tests
             TestData.WhenShown(f => f is DatabaseSelectionDialog, f =>
             {
                 var dialog = (DatabaseSelectionDialog)f;
-                TreeView tree = Find<TreeView>(dialog);
+                TreeView tree = TestData.Find<TreeView>(dialog);
                 tree.SelectedNode = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text == "Product");
                 dialog.cbKeepDefault.Checked = true;
                 dialog.Controls.Find("OkBt", true).OfType<Button>().Single().PerformClick();
@@ -200,18 +194,18 @@ namespace Calvimex.Tests
         {
             Start().Indicate("the Gadget");
             IndexViewDialog view = Forms.OpenForms.OfType<IndexViewDialog>().Single();
-            TreeView tree = Find<TreeView>(view);
+            TreeView tree = TestData.Find<TreeView>(view);
             tree.SelectedNode = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Text == "gadget");
-            ToolStripItem findNext = Find<ToolStrip>(view).Items.Cast<ToolStripItem>().Single(i => i.Text == "Find Next");
+            ToolStripItem findNext = TestData.Find<ToolStrip>(view).Items.Cast<ToolStripItem>().Single(i => i.Text == "Find Next");
 
             findNext.PerformClick();
             Assert.Equal(new[] { "Find gadget" }, _client.Calls);
-            Assert.Contains(Find<StatusStrip>(view).Items.Cast<ToolStripItem>(), i => i.Text == GuiText("_STR_FINDERR_NOMATCH"));
+            Assert.Contains(TestData.Find<StatusStrip>(view).Items.Cast<ToolStripItem>(), i => i.Text == GuiText("_STR_FINDERR_NOMATCH"));
 
             _client.Throws = true;
             TestData.WhenShown(f => f.GetType().Name == "MessageBoxForm", f => f.Close());
             findNext.PerformClick();
-            Assert.Contains(Find<StatusStrip>(view).Items.Cast<ToolStripItem>(), i => i.Text == GuiText("_STR_FINDERR_INTERNALERROR"));
+            Assert.Contains(TestData.Find<StatusStrip>(view).Items.Cast<ToolStripItem>(), i => i.Text == GuiText("_STR_FINDERR_INTERNALERROR"));
         }
 
         [Fact]

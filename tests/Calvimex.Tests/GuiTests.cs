@@ -73,11 +73,6 @@ namespace Calvimex.Tests
             return new List<IDataSourceSettings> { main, new DataSourceSettings { Name = "Other" } };
         }
 
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
-        }
-
         private static DatabaseTreeView ShownTree(Form form)
         {
             var tree = new DatabaseTreeView { Dock = DockStyle.Fill };
@@ -153,13 +148,13 @@ namespace Calvimex.Tests
             using (var dlg = new OptionDialog(config))
             {
                 dlg.Show();
-                Find<CheckBox>(dlg, "cbKeepDefault").Checked = true;
-                Find<CheckBox>(dlg, "cbEnableTermMining").Checked = true;
-                Find<TextBox>(Find<MarkingOptionPanel>(dlg, "Dont"), "tbColor").Text = "Blue";
-                Find<CheckBox>(Find<MarkingOptionPanel>(dlg, "StopWord"), "cbMarkType").Checked = true;
-                DatabaseTreeView tree = Find<DatabaseTreeView>(dlg, "DatabaseTreeView");
+                TestData.Find<CheckBox>(dlg, "cbKeepDefault").Checked = true;
+                TestData.Find<CheckBox>(dlg, "cbEnableTermMining").Checked = true;
+                TestData.Find<TextBox>(TestData.Find<MarkingOptionPanel>(dlg, "Dont"), "tbColor").Text = "Blue";
+                TestData.Find<CheckBox>(TestData.Find<MarkingOptionPanel>(dlg, "StopWord"), "cbMarkType").Checked = true;
+                DatabaseTreeView tree = TestData.Find<DatabaseTreeView>(dlg, "DatabaseTreeView");
                 tree.SelectedNode = tree.Nodes[0].Nodes["Other"];
-                Find<Button>(dlg, "CancelBt").PerformClick();
+                TestData.Find<Button>(dlg, "CancelBt").PerformClick();
                 dlg.Close();
             }
             Assert.False(config.RememberDatabaseSetting || config.ClientSettings.EnableTermMining);
@@ -169,14 +164,14 @@ namespace Calvimex.Tests
             using (var dlg = new OptionDialog(config))
             {
                 dlg.Show();
-                Assert.Equal("Donts", Find<MarkingOptionPanel>(dlg, "Dont").Text);
-                Find<CheckBox>(dlg, "cbKeepDefault").Checked = true;
-                Find<CheckBox>(dlg, "cbCheckCaseSensitivve").Checked = true;
-                Find<TextBox>(Find<MarkingOptionPanel>(dlg, "Dont"), "tbColor").Text = "Blue";
-                Find<CheckBox>(Find<MarkingOptionPanel>(dlg, "StopWord"), "cbMarkType").Checked = true;
-                DatabaseTreeView tree = Find<DatabaseTreeView>(dlg, "DatabaseTreeView");
+                Assert.Equal("Donts", TestData.Find<MarkingOptionPanel>(dlg, "Dont").Text);
+                TestData.Find<CheckBox>(dlg, "cbKeepDefault").Checked = true;
+                TestData.Find<CheckBox>(dlg, "cbCheckCaseSensitivve").Checked = true;
+                TestData.Find<TextBox>(TestData.Find<MarkingOptionPanel>(dlg, "Dont"), "tbColor").Text = "Blue";
+                TestData.Find<CheckBox>(TestData.Find<MarkingOptionPanel>(dlg, "StopWord"), "cbMarkType").Checked = true;
+                DatabaseTreeView tree = TestData.Find<DatabaseTreeView>(dlg, "DatabaseTreeView");
                 tree.SelectedNode = tree.Nodes[0].Nodes["Other"];
-                Find<Button>(dlg, "OkBt").PerformClick();
+                TestData.Find<Button>(dlg, "OkBt").PerformClick();
             }
             Assert.True(config.RememberDatabaseSetting && config.ClientSettings.CaseSensitive);
             Assert.False(config.ClientSettings.EnableTermMining);

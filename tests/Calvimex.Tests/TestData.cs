@@ -48,9 +48,9 @@ namespace Calvimex.Tests
         /// <summary>
         /// A copy of the application config file in the folder, with the folder as database folder of
         /// the database type, and user settings of the application named editor that remember the
-        /// database (none when null); the config goes to configFile when given
+        /// database (none when null), changed by change; the config goes to configFile when given
         /// </summary>
-        public static string Configure(string folder, string databaseType, string database, string editor, string configFile = null)
+        public static string Configure(string folder, string databaseType, string database, string editor, string configFile = null, Action<Configuration> change = null)
         {
             XDocument config = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calvimex.Terminology.Application.dll.config"));
             foreach (XElement property in config.Descendants("property").Where(p => (string)p.Attribute("name") == "ConnectionString"))
@@ -66,6 +66,8 @@ namespace Calvimex.Tests
                 var factory = new XmlFileDataSourceFactory { ConnectionString = folder };
                 var settings = new Configuration(factory) { CheckerSettings = new CheckerSettings(), IndexerSettings = new IndexerSettings(), RememberDatabaseSetting = true };
                 settings.CurrentDataSourceSetting = factory.CreateNewDataSourceSettings(database);
+                if (change != null)
+                    change(settings);
                 File.WriteAllText(userSettings, settings.Serialize());
             }
             return configFile;
@@ -105,6 +107,13 @@ namespace Calvimex.Tests
             };
             timer.Start();
             return timer;
+        }
+
+        /// <summary> The first control of the type (and name) inside the parent </summary>
+        public static T Find<T>(Control parent, string name = null) where T : Control
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c as T }.Concat(new[] { Find<T>(c, name) }))
+                .FirstOrDefault(c => c != null && (name == null || c.Name == name));
         }
 
         /// <summary> Hooks the indexer to the checker the way IChecker says its handlers fit </summary>
