@@ -53,8 +53,7 @@ namespace Calvimex.Tests
 
         public void Dispose()
         {
-            foreach (Form form in Forms.OpenForms.Cast<Form>().ToArray())
-                form.Dispose();
+            TestData.CloseForms();
         }
 
         private string UserSettings

@@ -55,8 +55,7 @@ namespace Calvimex.Tests
             ClipboardManager.Instance.ClipboardChanged -= _changed;
             _adapter.Free();
             File.WriteAllText(_config, _originalConfig);
-            foreach (Form form in Forms.OpenForms.Cast<Form>().ToArray())
-                form.Dispose();
+            TestData.CloseForms();
         }
 
         private RichTextBox Content

@@ -47,7 +47,7 @@ namespace Calvimex.Tests
         private static string Target()
         {
             string target = TempFolder();
-            File.Copy(Path.Combine(TestData.Root, "Application.config"), Path.Combine(target, "Calvimex.Terminology.Application.dll.config"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calvimex.Terminology.Application.dll.config"), Path.Combine(target, "Calvimex.Terminology.Application.dll.config"));
             return target;
         }
 

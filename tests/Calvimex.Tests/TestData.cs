@@ -116,6 +116,13 @@ namespace Calvimex.Tests
                 .FirstOrDefault(c => c != null && (name == null || c.Name == name));
         }
 
+        /// <summary> Disposes the forms a test left open </summary>
+        public static void CloseForms()
+        {
+            foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
+                form.Dispose();
+        }
+
         /// <summary> Hooks the indexer to the checker the way IChecker says its handlers fit </summary>
         public static IIndexer Wire(IChecker checker, IIndexer indexer)
         {

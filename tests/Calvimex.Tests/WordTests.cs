@@ -58,8 +58,7 @@ namespace Calvimex.Tests
             TermCheckerAdapter.LiveCheckEnabled = false;
             _addIn.OnShutdown();
             File.WriteAllText(_config, _originalConfig);
-            foreach (Form form in Forms.OpenForms.Cast<Form>().ToArray())
-                form.Dispose();
+            TestData.CloseForms();
         }
 
         private void Click(string button)
