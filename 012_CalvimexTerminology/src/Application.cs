@@ -519,10 +519,6 @@ namespace Calvimex.Terminology
             DialogResult result = dialog.ShowDialog(_parentWindow);
             if (result != DialogResult.OK) return dialog.DialogResult;
 
-            // The configuration is written before the new selection is assigned below, so this
-            // write holds the earlier selection.
-            WriteConfiguration();
-
             // Create the DataSources if they doesn't exist
             foreach (IDataSourceSettings each in dialog.DatabaseTreeView.Settings)
             {
@@ -533,6 +529,7 @@ namespace Calvimex.Terminology
             _configuration.CurrentDataSourceSetting = dialog.DatabaseTreeView.SelectedSetting;
             _configuration.CurrentDataSourceSetting.CaseSensitive = _configuration.ClientSettings.CaseSensitive;
             _configuration.RememberDatabaseSetting = dialog.cbKeepDefault.Checked;
+            WriteConfiguration();
 
             return dialog.DialogResult;
         }
