@@ -148,6 +148,7 @@ namespace Calvimex.Terminology
                 .SelectMany(this.Split)
                 .SelectMany(this.AddExtendedInformation)
                 .Aggregate(this.Data, this.AddWord);
+            this._doc = null;
 
             this.ReadStopWordsSpecial();
         }
@@ -193,8 +194,8 @@ namespace Calvimex.Terminology
 
         protected virtual IEnumerable<XmlText> ReadNodes(string fileName)
         {
-            // Each file replaces the shared document; a load failure clears it so Write starts
-            // from disk.
+            // Each file replaces the shared document; Read lets go of it when done (a load failure
+            // at once), so Write starts from the file it saves to.
             this._doc = new XmlDocument();
             try{
                 if (File.Exists(fileName))
@@ -254,12 +255,13 @@ namespace Calvimex.Terminology
         }
 
         /// <summary>
-        /// Always saves to the language-and-region file and then drops the document, so the next
-        /// Write reloads from disk.
+        /// Saves what Write(entry) added to the language-and-region file and then drops the
+        /// document, so the next Write reloads from disk.
         /// </summary>
         public override void Write()
         {
-            this._doc.Save(this.GetXMLFileName(XmlFileNameType.NameLanguageRegion));
+            if (this._doc != null)
+                this._doc.Save(this.GetXMLFileName(XmlFileNameType.NameLanguageRegion));
             this._doc = null;
         }
 

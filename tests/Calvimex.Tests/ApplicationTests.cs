@@ -62,9 +62,9 @@ namespace Calvimex.Tests
         }
 
         /// <summary> The application as a client starts it, on the database type, remembering the database </summary>
-        private IApplication Start(string databaseType = "Xml", string database = "Product")
+        private IApplication Start(string databaseType = "Xml", string database = "Product", Action<Configuration> change = null)
         {
-            string configFile = TestData.Configure(_folder, databaseType, database, Editor);
+            string configFile = TestData.Configure(_folder, databaseType, database, Editor, change: change);
             IApplication application = ObjectBuilder.Resolve<IApplication>(Editor, "TermApplication", configFile, Editor);
             application.Init(_client);
             application.HWND = _owner.Handle.ToInt32();
@@ -112,20 +112,25 @@ namespace Calvimex.Tests
         [Fact]
         public void TermMiningWritesOnlyTheUnknownWordsAndWriteTermDataKeepsTheDatabase()
         {
-            IApplication application = Start();
+            File.Copy(Path.Combine(_folder, "Product.xml"), Path.Combine(_folder, "Product_en.xml"));
+            string language = File.ReadAllText(Path.Combine(_folder, "Product_en.xml"));
+            IApplication application = Start(change: c => c.CurrentDataSourceSetting.Language = new Language { Name = "en" });
 
-            Assert.True(application.TermMining("Widget spanner spanner wrench"));
+            Assert.True(application.TermMining("Widget spanner spanner"));
+            Assert.True(application.TermMining("wrench Widget"));
             IIndex index = application.Check("spanner wrench widget");
 
             XDocument database = XDocument.Load(Path.Combine(_folder, "Product.xml"));
             Assert.Equal(new[] { "gizmo", "spanner", "wrench" }, database.Descendants("Undefineds").Descendants("value").Select(v => v.Value));
+            Assert.Equal(language, File.ReadAllText(Path.Combine(_folder, "Product_en.xml")));
             Assert.Equal(WordType.Term, TypeOf(index, "widget"));
 
             IApplication excel = Start("Excel", "ExcelProduct");
-            excel.Check("Widget");
+            Assert.True(excel.TermMining("Widget spanner"));
             Assert.True(excel.WriteTermData(excel.Checker.CurrentDataSource.Settings));
             string written = File.ReadAllText(Path.Combine(_folder, "ExcelProduct.xml"));
             Assert.DoesNotContain("ExpandedRowCount", written);
+            Assert.Contains("spanner", written);
             Assert.Equal(WordType.Term, TypeOf(excel.Check("Widget"), "widget"));
         }
 
@@ -184,7 +189,12 @@ namespace Calvimex.Tests
 
             bool askedAgain = false;
             using (TestData.WhenShown(f => f is DatabaseSelectionDialog, f => { askedAgain = true; f.Close(); }))
+            {
                 Assert.Equal(WordType.Dont, TypeOf(application.Check("Gadget"), "gadget"));
+                IApplication restarted = ObjectBuilder.Resolve<IApplication>(Editor, "TermApplication", "", Editor);
+                restarted.Init(_client);
+                Assert.Equal(WordType.Term, TypeOf(restarted.Check("Widget"), "widget"));
+            }
             Assert.False(askedAgain);
         }
 
