@@ -41,7 +41,7 @@ namespace Calvimex.Terminology.Client.ClipboardListener
             menu.Items.Add("Exit", null, (s, e) =>
             {
                 clipboard.UnregisterClipboardManager(dialog.Handle);
-                System.Windows.Forms.Application.Exit();
+                System.Windows.Forms.Application.ExitThread();
             });
             using (new NotifyIcon { Icon = System.Drawing.SystemIcons.Information, Text = dialog.Text, ContextMenuStrip = menu, Visible = true })
             {

@@ -8,9 +8,19 @@
  * Mono embedding API (the runtime's exported mono_* functions, resolved in the running mono process),
  * which hands the message to every NativeWindow assigned to the handle (the control and, e.g., the
  * ClipboardManager). A null handle or no loaded System.Windows.Forms gives 0, as an invalid window does.
+ *
+ * WM_DRAWCLIPBOARD: while a viewer is registered, a thread of its own watches the owner of the X
+ * display's CLIPBOARD selection (XFixes, through xcb) and, on each change of owner, posts the message
+ * to the head of the chain as an X client message in Mono's posted-message form, so that the window's
+ * own UI thread receives it from its message queue. The thread never calls into Mono.
  */
+#include <pthread.h>
 #include <stddef.h>
 #include <stdint.h>
+#include <stdlib.h>
+#include <string.h>
+#include <xcb/xcb.h>
+#include <xcb/xfixes.h>
 
 /* The Mono embedding API, from the mono runtime that loaded this library. */
 extern void *mono_image_loaded(const char *name);
@@ -43,16 +53,77 @@ intptr_t SendMessage(intptr_t hWnd, int32_t msg, intptr_t wParam, intptr_t lPara
 /* ---- Clipboard viewer chain ----
  * As in Windows, the system keeps only the head of the chain; each viewer keeps the next one
  * (returned by SetClipboardViewer) and passes WM_DRAWCLIPBOARD and WM_CHANGECBCHAIN on to it.
- * WM_DRAWCLIPBOARD itself is sent by whoever changes the clipboard (Windows, here a host or test). */
+ * WM_DRAWCLIPBOARD itself comes from the watcher below when the X clipboard changes owner. */
 
+#define WM_DRAWCLIPBOARD 0x0308
 #define WM_CHANGECBCHAIN 0x030D
 
-static intptr_t clipboard_viewer;
+static volatile intptr_t clipboard_viewer;
 
-/* Makes the window the head of the chain and returns the previous head (its next viewer). */
+static xcb_atom_t intern(xcb_connection_t *c, const char *name)
+{
+    xcb_intern_atom_reply_t *reply = xcb_intern_atom_reply(c, xcb_intern_atom(c, 0, strlen(name), name), NULL);
+    xcb_atom_t atom = reply ? reply->atom : XCB_NONE;
+    free(reply);
+    return atom;
+}
+
+/* Waits for changes of the CLIPBOARD owner and posts WM_DRAWCLIPBOARD to the head of the chain: a
+ * client message "_SWF_PostMessageAtom" to its X window holding hwnd, message, wParam and lParam,
+ * which Mono's message loop turns into that posted message. */
+static xcb_atom_t post_atom;
+static uint8_t selection_notify;
+
+static void *watch_clipboard(void *connection)
+{
+    xcb_connection_t *c = connection;
+    xcb_generic_event_t *event;
+
+    while ((event = xcb_wait_for_event(c)) != NULL) {
+        intptr_t viewer = clipboard_viewer;
+        if ((event->response_type & 0x7F) == selection_notify && viewer != 0) {
+            xcb_client_message_event_t message = { .response_type = XCB_CLIENT_MESSAGE, .format = 32,
+                .window = (xcb_window_t)viewer, .type = post_atom };
+            message.data.data32[0] = (uint32_t)viewer;
+            message.data.data32[1] = WM_DRAWCLIPBOARD;
+            xcb_send_event(c, 0, message.window, XCB_EVENT_MASK_NO_EVENT, (const char *)&message);
+            xcb_flush(c);
+        }
+        free(event);
+    }
+    return NULL;
+}
+
+/* Asks the X server for CLIPBOARD owner changes on a connection of its own and hands it to the
+ * watcher thread; without a display or XFixes no change is reported. */
+static void start_watcher(void)
+{
+    xcb_connection_t *c = xcb_connect(NULL, NULL);
+    const xcb_query_extension_reply_t *xfixes = xcb_connection_has_error(c) ? NULL : xcb_get_extension_data(c, &xcb_xfixes_id);
+    pthread_t watcher;
+
+    if (!xfixes || !xfixes->present) {
+        xcb_disconnect(c);
+        return;
+    }
+    free(xcb_xfixes_query_version_reply(c, xcb_xfixes_query_version(c, 1, 0), NULL));
+    xcb_xfixes_select_selection_input(c, xcb_setup_roots_iterator(xcb_get_setup(c)).data->root,
+        intern(c, "CLIPBOARD"), XCB_XFIXES_SELECTION_EVENT_MASK_SET_SELECTION_OWNER);
+    /* A round trip after the request, so that no change made after SetClipboardViewer is missed. */
+    post_atom = intern(c, "_SWF_PostMessageAtom");
+    selection_notify = xfixes->first_event + XCB_XFIXES_SELECTION_NOTIFY;
+    pthread_create(&watcher, NULL, watch_clipboard, c);
+}
+
+/* Makes the window the head of the chain and returns the previous head (its next viewer). The
+ * first call starts the clipboard watcher. */
 intptr_t SetClipboardViewer(intptr_t hWndNewViewer)
 {
+    static int started;
     intptr_t previous = clipboard_viewer;
+
+    if (!started++)
+        start_watcher();
     clipboard_viewer = hWndNewViewer;
     return previous;
 }

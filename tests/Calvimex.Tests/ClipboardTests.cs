@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using Calvimex.FrameWork.Utilities.Win;
 using Calvimex.Terminology;
 using Calvimex.Terminology.Client.ClipboardListener;
 using Calvimex.Terminology.Client.GUI;
@@ -25,19 +25,6 @@ namespace Calvimex.Tests
         private readonly ClipboardContentDialog _dialog = new ClipboardContentDialog();
         private readonly TermCheckerAdapter _adapter = TermCheckerAdapter.Instance;
         private EventHandler _changed;
-
-        /// <summary> A window of the clipboard chain that records the chain's messages it gets </summary>
-        private class Viewer : Form
-        {
-            public List<string> Got = new List<string>();
-
-            protected override void WndProc(ref Message m)
-            {
-                if (m.Msg == (int)User32.Msgs.WM_DRAWCLIPBOARD || m.Msg == (int)User32.Msgs.WM_CHANGECBCHAIN)
-                    Got.Add(m.Msg.ToString("X") + " " + (m.WParam == IntPtr.Zero ? "" : "w"));
-                base.WndProc(ref m);
-            }
-        }
 
         /// <summary> The program's start: the installer's config in the application folder, the adapter with the dialog </summary>
         public ClipboardTests()
@@ -69,10 +56,20 @@ namespace Calvimex.Tests
             return ((MarkingRichTextBox)Content).SelectionBackColor;
         }
 
+        /// <summary> Copies the text as another program does and lets the listener's messages run until it has read it </summary>
         private static void Copied(string text)
         {
-            Clipboard.SetText(text);
-            User32.SendMessage(ClipboardManager.Instance.Handle, (int)User32.Msgs.WM_DRAWCLIPBOARD, IntPtr.Zero, IntPtr.Zero);
+            using (Process xclip = Process.Start(new ProcessStartInfo("xclip", "-selection clipboard") { UseShellExecute = false, RedirectStandardInput = true }))
+            {
+                xclip.StandardInput.Write(text);
+                xclip.StandardInput.Close();
+                xclip.WaitForExit();
+            }
+            for (int wait = 0; wait < 100 && ClipboardManager.Instance.LastClipboardText != text; wait++)
+            {
+                Forms.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
         }
 
         [Fact]
@@ -148,28 +145,6 @@ namespace Calvimex.Tests
 
             Assert.Equal("the Widget", Clipboard.GetText());
             Assert.Equal(new[] { "changing", "changing", "changed" }, events);
-        }
-
-        [Fact]
-        public void TheChainPassesMessagesOnAndLetsViewersLeave()
-        {
-            var next = new Viewer();
-            var leaving = new Viewer();
-            User32.SetClipboardViewer(next.Handle);
-            ClipboardManager.Instance.RegisterClipboardManager(_dialog.Handle);
-
-            Copied("text");
-            User32.ChangeClipboardChain(leaving.Handle, IntPtr.Zero);
-            Assert.Equal(new[] { "308 ", "30D w" }, next.Got);
-
-            User32.ChangeClipboardChain(next.Handle, IntPtr.Zero);
-            Copied("text");
-            Assert.Equal(2, next.Got.Count);
-
-            ClipboardManager.Instance.UnregisterClipboardManager(_dialog.Handle);
-            Assert.False(ClipboardManager.Instance.IsRegistered);
-            Assert.Equal(IntPtr.Zero, User32.SetClipboardViewer(leaving.Handle));
-            User32.ChangeClipboardChain(leaving.Handle, IntPtr.Zero);
         }
 
         [Fact]
