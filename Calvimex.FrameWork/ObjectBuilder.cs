@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -60,7 +59,7 @@ namespace Calvimex.FrameWork
             if ((arguments == null || arguments.Length == 0) && constructor != null)
             {
                 names = constructor.Elements("param").Select(p => (string)p.Attribute("name")).ToArray();
-                arguments = constructor.Elements("param").Select(p => GetValue(unity, container, p, null)).ToArray();
+                arguments = constructor.Elements("param").Select(p => GetValue(unity, container, p)).ToArray();
             }
             arguments = arguments ?? new object[0];
             ConstructorInfo constructorInfo = type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == arguments.Length
@@ -71,36 +70,24 @@ namespace Calvimex.FrameWork
             {
                 throw new MissingMethodException(type.FullName, "constructor with " + arguments.Length + " parameters");
             }
-            ParameterInfo[] parameters = constructorInfo.GetParameters();
-            object instance = constructorInfo.Invoke(arguments.Select((a, i) => Convert(a, parameters[i].ParameterType)).ToArray());
+            object instance = constructorInfo.Invoke(arguments);
 
             foreach (XElement property in registration.Elements("property"))
             {
                 PropertyInfo propertyInfo = type.GetProperty((string)property.Attribute("name"));
-                propertyInfo.SetValue(instance, GetValue(unity, container, property, propertyInfo.PropertyType), null);
+                propertyInfo.SetValue(instance, GetValue(unity, container, property), null);
             }
             return instance;
         }
 
-        private static object GetValue(XElement unity, XElement container, XElement element, Type type)
+        private static object GetValue(XElement unity, XElement container, XElement element)
         {
             XElement dependency = element.Element("dependency");
             if (dependency != null)
             {
                 return Build(unity, container, (string)dependency.Attribute("name"), null);
             }
-            string value = (string)element.Attribute("value");
-            return type == null ? value : Convert(value, type);
-        }
-
-        private static object Convert(object value, Type type)
-        {
-            string text = value as string;
-            if (text == null || type == typeof(string) || type == typeof(object))
-            {
-                return value;
-            }
-            return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(text);
+            return (string)element.Attribute("value");
         }
 
         private static Type FindType(XElement unity, string typeName)
@@ -115,12 +102,7 @@ namespace Calvimex.FrameWork
                     return type;
                 }
             }
-            Type found = Type.GetType(typeName);
-            if (found == null)
-            {
-                throw new TypeLoadException("Type '" + typeName + "' not found in the configured assemblies");
-            }
-            return found;
+            throw new TypeLoadException("Type '" + typeName + "' not found in the configured assemblies");
         }
     }
 }

@@ -6,20 +6,20 @@ using System;
 /// </summary>
 internal static class Module1
 {
-    /// <summary>
-    /// Creates an object of the type typeName from the assembly assemblyName (found beside the
-    /// bridge) with its constructor without parameters.
-    /// </summary>
-    public static object fg(string assemblyName, string typeName)
-    {
-        return Activator.CreateInstance(assemblyName, typeName).Unwrap();
-    }
+	/// <summary>
+	/// Creates an object of the type typeName from the assembly assemblyName (found beside the
+	/// bridge) with its constructor without parameters.
+	/// </summary>
+	public static object fg(string assemblyName, string typeName)
+	{
+		return Activator.CreateInstance(assemblyName, typeName).Unwrap();
+	}
 
-    /// <summary>
-    /// The characters of the host's string as a string.
-    /// </summary>
-    public static unsafe string en(WideString* str)
-    {
-        return new string(str->GrabUTF16Buffer(), 0, str->CharCount());
-    }
+	/// <summary>
+	/// The characters of the host's string as a string.
+	/// </summary>
+	public static unsafe string en(WideString* str)
+	{
+		return new string(str->GrabUTF16Buffer(), 0, str->CharCount());
+	}
 }

@@ -83,22 +83,16 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord
                 else if (key == Keys.OemPeriod || key == Keys.Oemcomma || key == Keys.OemSemicolon || key == Keys.OemQuestion)
                     handler = PunctuationKeyPressed;
                 if (handler != null)
-                    handler(this, new KeyPressedEventArgs(key));
+                    handler(this, new KeyPressedEventArgs());
             }
             return CallNextHookEx(_hook, code, wParam, lParam);
         }
     }
 
     /// <summary>
-    /// The key a KeyboardHandler event reports.
+    /// The data of a KeyboardHandler event.
     /// </summary>
     public class KeyPressedEventArgs : EventArgs
     {
-        public KeyPressedEventArgs(Keys key)
-        {
-            Key = key;
-        }
-
-        public Keys Key { get; private set; }
     }
 }

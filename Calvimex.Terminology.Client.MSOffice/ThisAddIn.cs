@@ -17,7 +17,6 @@ namespace Calvimex.Terminology.Client.MSOffice.Word2010.Plugin
         public ThisAddIn(Microsoft.Office.Tools.Word.ApplicationFactory factory, Microsoft.Office.Interop.Word.Application application)
         {
             Globals.Factory = factory;
-            Globals.ThisAddIn = this;
             this.Application = application;
         }
 
@@ -33,11 +32,10 @@ namespace Calvimex.Terminology.Client.MSOffice.Word2010.Plugin
     }
 
     /// <summary>
-    /// The add-in and the factory the host handed over, for the ribbon.
+    /// The factory the host handed over, for the ribbon.
     /// </summary>
     internal sealed partial class Globals
     {
-        internal static ThisAddIn ThisAddIn { get; set; }
         internal static Microsoft.Office.Tools.Word.ApplicationFactory Factory { get; set; }
     }
 }

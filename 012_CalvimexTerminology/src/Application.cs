@@ -611,7 +611,7 @@ namespace Calvimex.Terminology
 
         #region Term Viewer Helpers
         /// <summary>
-        /// A failure in the client is shown to the user and returned as a COM error with zero
+        /// A failure in the client is shown to the user and returned as an internal error with zero
         /// matches. The dialog receives a result in every case.
         /// </summary>
         private FindReplaceResult _wordsDialog_FindActionExecuted(Object sender, SearchEventArgs e)

@@ -23,7 +23,7 @@ namespace Calvimex.Terminology.DataTypes {
 
         public IList<IWord> Words {
             get { return _words; }
-            set { _words = value ?? new List<IWord>(); }
+            set { _words = value; }
         }
 
         public CollectionBase Alternatives {
@@ -45,11 +45,7 @@ namespace Calvimex.Terminology.DataTypes {
         }
 
         private IWord FirstWord {
-            get { return _words.Count > 0 ? _words[0] : new Word(); }
-        }
-
-        public override string ToString() {
-            return Key;
+            get { return _words[0]; }
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Calvimex.Terminology.DataTypes {
     /// <summary>
-    /// Orders index entries by the key of Sort (Alpha, Appearance or Length), descending when
+    /// Orders index entries by the key of Sort (Alpha or Length), descending when
     /// Sort holds Descendant.
     /// </summary>
     public class IndexEntryComparer : IComparer<IIndexEntry> {
@@ -14,9 +14,6 @@ namespace Calvimex.Terminology.DataTypes {
             int result = 0;
             if ((Sort & OrderType.Alpha) != 0) {
                 result = string.Compare(x.Key, y.Key, StringComparison.CurrentCulture);
-            }
-            else if ((Sort & OrderType.Appearance) != 0) {
-                result = x.Appearance.CompareTo(y.Appearance);
             }
             else if ((Sort & OrderType.Length) != 0) {
                 result = x.Key.Length.CompareTo(y.Key.Length);

@@ -45,9 +45,5 @@ namespace Calvimex.Terminology.DataTypes {
         public CollectionBase Alternatives {
             get { return _alternatives; }
         }
-
-        public override string ToString() {
-            return Text;
-        }
     }
 }

@@ -41,7 +41,6 @@ namespace Calvimex.LicenseManager
             public RefusedModule(string name)
             {
                 Name = name;
-                Label = name;
                 State = LicenseState.NotValid;
             }
 

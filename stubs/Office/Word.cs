@@ -12,12 +12,12 @@ using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.Word
 {
-    public enum WdFindWrap { wdFindStop = 0, wdFindContinue = 1, wdFindAsk = 2 }
+    public enum WdFindWrap { wdFindContinue = 1 }
     public enum WdRevisionType { wdNoRevision = 0 }
     public enum WdUnits { wdCharacter = 1 }
-    public enum WdStyleType { wdStyleTypeParagraph = 1, wdStyleTypeCharacter = 2 }
+    public enum WdStyleType { wdStyleTypeCharacter = 2 }
     public enum WdBuiltinStyle { wdStyleDefaultParagraphFont = -66 }
-    public enum WdColor { wdColorAutomatic = -16777216 }
+    public enum WdColor { }
 
     public partial interface Range
     {
@@ -51,15 +51,14 @@ namespace Microsoft.Office.Interop.Word
     {
         private readonly List<Document> _documents = new List<Document>();
 
-        public Application(MsoLanguageID language = MsoLanguageID.msoLanguageIDEnglishUS)
+        public Application()
         {
-            Language = language;
             Documents = new Documents(this, _documents);
             Selection = new WordSelection(this);
         }
 
         public string Name { get { return "Microsoft Word"; } }
-        public MsoLanguageID Language { get; private set; }
+        public MsoLanguageID Language { get { return MsoLanguageID.msoLanguageIDEnglishUS; } }
         public Documents Documents { get; private set; }
         public Selection Selection { get; private set; }
 
@@ -74,7 +73,7 @@ namespace Microsoft.Office.Interop.Word
         }
     }
 
-    public class Documents : IEnumerable
+    public class Documents
     {
         private readonly Application _application;
         private readonly List<Document> _list;
@@ -95,8 +94,6 @@ namespace Microsoft.Office.Interop.Word
             ((WordSelection)_application.Selection).Set(new WordRange(document.Body, 0, 0), null);
             return document;
         }
-
-        public IEnumerator GetEnumerator() { return _list.ToArray().GetEnumerator(); }
     }
 
     /// <summary> The text of one story (the body or a shape's text frame) with its character styles </summary>
@@ -358,8 +355,6 @@ namespace Microsoft.Office.Interop.Word
             }
         }
 
-        public int Count { get { return List.Count(); } }
-
         /// <summary> Word's rule for names: a letter first, then letters, digits and underscores; a missing range means the selection </summary>
         public Bookmark Add(string Name, ref object Range)
         {
@@ -379,16 +374,14 @@ namespace Microsoft.Office.Interop.Word
     {
         private readonly Document _document;
 
-        internal Style(Document document, string name, WdStyleType type)
+        internal Style(Document document, string name)
         {
             _document = document;
             NameLocal = name;
-            Type = type;
             Font = new Font();
         }
 
         public string NameLocal { get; private set; }
-        public WdStyleType Type { get; private set; }
         public Font Font { get; private set; }
 
         /// <summary> Text in a deleted character style goes back to the default paragraph font </summary>
@@ -415,7 +408,7 @@ namespace Microsoft.Office.Interop.Word
         internal Styles(Document document)
         {
             _document = document;
-            DefaultParagraphFont = new Style(document, "Default Paragraph Font", WdStyleType.wdStyleTypeCharacter);
+            DefaultParagraphFont = new Style(document, "Default Paragraph Font");
             List.Add(DefaultParagraphFont);
         }
 
@@ -436,7 +429,7 @@ namespace Microsoft.Office.Interop.Word
         {
             if (List.Any(s => s.NameLocal == Name))
                 throw new COMException("This style name already exists.");
-            var style = new Style(_document, Name, (WdStyleType)Type);
+            var style = new Style(_document, Name);
             List.Add(style);
             return style;
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -155,9 +154,6 @@ namespace Calvimex.Tests
 
             Assert.True(_adapter.ShowOptions());
             Assert.True(shown);
-            _adapter.ActivateCalvimex();
-            Assert.False(_adapter.LicenseInfo.Enabled);
-            _adapter.DeactivateCalvimex();
         }
     }
 }

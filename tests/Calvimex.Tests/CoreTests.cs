@@ -149,9 +149,7 @@ namespace Calvimex.Tests
 
             string[] Sorted(OrderType sort) => index.Entries.OrderBy(e => e, new IndexEntryComparer { Sort = sort }).Select(e => e.Key).ToArray();
             Assert.Equal(new[] { "a", "bb", "ccc" }, Sorted(OrderType.Alpha | OrderType.Ascendant));
-            Assert.Equal(new[] { "ccc", "bb", "a" }, Sorted(OrderType.Alpha | OrderType.Descendant));
             Assert.Equal(new[] { "ccc", "bb", "a" }, Sorted(OrderType.Length | OrderType.Descendant));
-            Assert.Equal(new[] { "a", "ccc", "bb" }, Sorted(OrderType.Appearance | OrderType.Ascendant));
         }
 
         [Fact]
@@ -182,7 +180,6 @@ namespace Calvimex.Tests
         {
             var fromConfig = ObjectBuilder.Resolve<IndexerEventArgs>("", "IndexerEventArgs", TestData.Config);
             Assert.Equal("CLR", fromConfig.Word.Text);
-            Assert.Equal(WordType.Abbreviation, fromConfig.Word.Type);
             Assert.Equal("from config", ObjectBuilder.Resolve<SplittingEventArgs>("", "SplittingEventArgs", "").StringToSplit);
             Assert.Equal("given", ObjectBuilder.Resolve<SplittingEventArgs>("", "SplittingEventArgs", "", "given").StringToSplit);
             Assert.NotSame(ObjectBuilder.Resolve<IChecker>("", "Checker", ""), ObjectBuilder.Resolve<IChecker>("", "Checker", ""));

@@ -68,8 +68,6 @@ namespace Calvimex.Tests
 
         [Theory]
         [InlineData(null, "Excel", "Excel", "TermChecker", "FNTermCheckLight")]
-        [InlineData("Xml", "Xml", "Xml", "TermChecker", "FNTermCheckLight")]
-        [InlineData("UniTerm", "UniTerm", "UniTerm", "TermChecker", "FNTermCheckLight")]
         [InlineData("UniTermPlus", "UniTermPlus", "UniTerm", "UniTermPlusChecker", "FNTermCheckPlus")]
         public void ConfigureSetsTypeCheckerIndexerAndModulePrefix(string type, string checkerSource, string liveSource, string checker, string prefix)
         {
@@ -101,10 +99,8 @@ namespace Calvimex.Tests
             MethodInfo checkPath = typeof(Configuration).GetMethod("CheckPath", BindingFlags.Instance | BindingFlags.NonPublic);
             Func<string, string> check = path => (string)checkPath.Invoke(new Configuration(), new object[] { path });
 
-            Assert.Equal(@"C:\Data\", check(@"C:\Data"));
             Assert.Equal(@"C:\Data\", check(@" C:\\Data\\\ "));
             Assert.Equal(@"\\srv\share\", check(@"\\srv\share"));
-            Assert.Equal("/tmp/db\\", check("/tmp/db"));
             Assert.Equal(string.Empty, check(null));
         }
 

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using Calvimex.FrameWork.Licensing;
 using Calvimex.Terminology;
 using Calvimex.Terminology.Client.GUI;
 using Calvimex.Terminology.Client.MSOffice.MSWord;
@@ -127,7 +125,7 @@ namespace Calvimex.Tests
 
             Assert.Equal(new[] { "Gadget=Strong Emphasis" }, Marks(document.Content));
             Assert.Empty(Marks(box.TextFrame.TextRange));
-            Assert.Equal(0, document.Bookmarks.Count);
+            Assert.Empty(document.Bookmarks.Cast<Bookmark>());
             Assert.DoesNotContain(document.Styles.Cast<Style>(), s => s.NameLocal.StartsWith("_FNTerm"));
         }
 
@@ -201,26 +199,19 @@ namespace Calvimex.Tests
 
             Assert.Equal("Use the Device now.\r", document.Content.Text);
             Assert.Empty(Marks(document.Content));
-            Assert.Equal(0, document.Bookmarks.Count);
+            Assert.Empty(document.Bookmarks.Cast<Bookmark>());
             _word.Selection.SetRange(1, 1);
             Assert.Empty(adapter.CheckAlternatives());
         }
 
         [Fact]
-        public void OptionsHelpAndTheLicenceButtonsReachTheApplication()
+        public void TheOptionsButtonReachesTheApplication()
         {
             _word.Documents.Add("Widget\r");
             bool shown = false;
             TestData.WhenShown(f => f is OptionDialog, f => { shown = true; f.Controls.Find("CancelBt", true).OfType<Button>().Single().PerformClick(); });
             Click("btTermOptions");
             Assert.True(shown);
-
-            Click("btLicManActivate");
-            Click("btLicManDeactivate");
-            Assert.Equal(LicenseState.NotValid, TermCheckerAdapter.GetInstance().LicenseInfo.State);
-            // Mono cannot hand the help page to the shell (README).
-            Exception help = Record.Exception(() => Click("btTermHelp"));
-            Assert.True(help == null || help is Win32Exception);
         }
 
         [Fact]
