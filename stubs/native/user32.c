@@ -68,12 +68,12 @@ static xcb_atom_t intern(xcb_connection_t *c, const char *name)
     return atom;
 }
 
-/* Waits for changes of the CLIPBOARD owner and posts WM_DRAWCLIPBOARD to the head of the chain: a
- * client message "_SWF_PostMessageAtom" to its X window holding hwnd, message, wParam and lParam,
- * which Mono's message loop turns into that posted message. */
 static xcb_atom_t post_atom;
 static uint8_t selection_notify;
 
+/* Waits for changes of the CLIPBOARD owner and posts WM_DRAWCLIPBOARD to the head of the chain: a
+ * client message "_SWF_PostMessageAtom" to its X window holding hwnd, message, wParam and lParam,
+ * which Mono's message loop turns into that posted message. */
 static void *watch_clipboard(void *connection)
 {
     xcb_connection_t *c = connection;
