@@ -57,7 +57,9 @@ namespace Calvimex.Install
             }
             catch (Exception e)
             {
+                // Printed, then handed on, so the installer host reports the failure.
                 Console.WriteLine(e.Message);
+                throw;
             }
         }
 
@@ -99,7 +101,9 @@ namespace Calvimex.Install
             // steps.
             _instPath = _instPath.Trim();
 
-            //remove '\\\\'
+            //remove '\\\\', but keep a UNC path's leading pair
+            if (_instPath.StartsWith("\\\\"))
+                _instPath = "\\\\" + _instPath;
             _instPath = _instPath.Replace("\\\\", "\\");
 
             // Strips every trailing backslash and then appends exactly one, so a "target" of

@@ -76,6 +76,8 @@ namespace Calvimex.FrameWork.GUI.Controls
             if(_imageList != null)
             {
                 var size = _imageList.ImageSize;
+                // One brush for the row, released when the row is drawn.
+                using var brush = new SolidBrush(e.ForeColor);
                 try
                 {
                     // The cast fails for entries that are not ImageListBoxItem, and e.Index is -1
@@ -87,11 +89,11 @@ namespace Calvimex.FrameWork.GUI.Controls
                         // Text is shifted right by the image width, e.g. a 16x16 list puts the
                         // text at Left + 16.
                         e.Graphics.DrawString(myItem.Text, e.Font,
-                                              new SolidBrush(e.ForeColor), bounds.Left + size.Width, bounds.Top);
+                                              brush, bounds.Left + size.Width, bounds.Top);
                     }
                     else
                         e.Graphics.DrawString(myItem.Text, e.Font,
-                                              new SolidBrush(e.ForeColor), bounds.Left, bounds.Top);
+                                              brush, bounds.Left, bounds.Top);
                 }
                 catch
                 {
@@ -99,10 +101,10 @@ namespace Calvimex.FrameWork.GUI.Controls
                     // when there is no entry.
                     if(e.Index != -1)
                         e.Graphics.DrawString(Items[e.Index].ToString(), e.Font,
-                                              new SolidBrush(e.ForeColor), bounds.Left, bounds.Top);
+                                              brush, bounds.Left, bounds.Top);
                     else
                         e.Graphics.DrawString(Text, e.Font,
-                                              new SolidBrush(e.ForeColor), bounds.Left, bounds.Top);
+                                              brush, bounds.Left, bounds.Top);
                 }
             }
             base.OnDrawItem(e);

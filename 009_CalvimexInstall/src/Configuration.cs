@@ -68,13 +68,14 @@ namespace Calvimex.Install
                 Init();
                 base.Install(stateSaver);
                 // Configure runs after base.Install. Any exception it throws, including one for a
-                // missing or unreadable config file, is only written to the console, and the
-                // installation carries on.
+                // missing or unreadable config file, is written to the console and handed on, so
+                // the installer host reports the failure.
                 Configure();
             }
             catch (System.Exception e)
             {
                 Console.WriteLine(e.Message);
+                throw;
             }
         }
 

@@ -170,6 +170,7 @@ namespace Calvimex.Install
 					_makeriniFile = subkeyVersion.GetValue("IniFile", string.Empty).ToString();
 					Context.LogMessage("maker.ini file is from registry: " + _makeriniFile);
 
+					subkeyHK.Close();
 					subkeySQ.Close();
 					subkeyFM.Close();
 					subkeyVersion.Close();
@@ -214,6 +215,7 @@ namespace Calvimex.Install
 					_fmHome = subkeyVersion.GetValue("FMHome", string.Empty).ToString();
 					Context.LogMessage("FMHome directory from registry is: " + _fmHome);
 
+					subkeyHK.Close();
 					subkeySQ.Close();
 					subkeyFM.Close();
 					subkeyVersion.Close();
@@ -234,7 +236,9 @@ namespace Calvimex.Install
 			_instPath = _instPath.Trim();
 			// Collapses doubled backslashes, then the loop strips trailing ones and appends
 			// exactly one. "C:\\Fin\\\\" becomes "C:\Fin\", so the DLL name can be appended
-			// directly.
+			// directly. A UNC path's leading pair is doubled first, so that it stays a pair.
+			if (_instPath.StartsWith(@"\\"))
+				_instPath = @"\\" + _instPath;
 			_instPath = _instPath.Replace(@"\\", @"\");
 			for (int i = _instPath.Length - 1; i >= 0; --i)
 			{
@@ -332,7 +336,10 @@ namespace Calvimex.Install
 			// value is kept so a reinstall does not move the plug-in's place.
 			int loadorder = System.Convert.ToInt32(key.GetValue("LoadOrder", "-1").ToString());
 			if (loadorder > 0)
+			{
+				key.Close();
 				return;	// load order is already registered
+			}
 			int highest = GetHighestLoadOrder();
 			// add 1 to the highest load value and put this into the LoadOrder
 			SetLoadOrder(key, highest + 1);
@@ -389,6 +396,7 @@ namespace Calvimex.Install
 					key.Close();
 				}
 			}
+			keyParent.Close();
 
 			return highest;
 		}

@@ -38,9 +38,12 @@ namespace Calvimex.Terminology.Client.GUI
                 }
             }
             // The dictionary is cleared before rebuilding, because BuildTree adds each name with
-            // Dictionary.Add, which throws on a name that is already present.
+            // Dictionary.Add, which throws on a name that is already present. The value is taken
+            // first, since it may be this property's own lazy sequence over the dictionary.
             set
             {
+                if (value != null)
+                    value = value.ToList();
                 _datasourceSettings.Clear();
                 if (value == null)
                 {
@@ -101,7 +104,7 @@ namespace Calvimex.Terminology.Client.GUI
         /// </summary>
         private void OnAddDatabaseClick(object sender, EventArgs e)
         {
-            var dlg = new AddDatabaseDialog();
+            using var dlg = new AddDatabaseDialog();
             dlg.tbLanguage.Enabled = false;
             dlg.tbRegion.Enabled = false;
             if (dlg.ShowDialog(this.Parent) != DialogResult.OK)
@@ -124,7 +127,7 @@ namespace Calvimex.Terminology.Client.GUI
 
         private void OnAddLanguageClick(object sender, EventArgs e)
         {
-            AddDatabaseDialog dlg = new AddDatabaseDialog();
+            using AddDatabaseDialog dlg = new AddDatabaseDialog();
             dlg.tbDatabase.Text = this.SelectedNode.Text;
             dlg.tbDatabase.Enabled = false;
             dlg.tbRegion.Enabled = false;
@@ -146,7 +149,7 @@ namespace Calvimex.Terminology.Client.GUI
 
         private void OnAddRegionClick(object sender, EventArgs e)
         {
-            AddDatabaseDialog dlg = new AddDatabaseDialog();
+            using AddDatabaseDialog dlg = new AddDatabaseDialog();
             dlg.tbLanguage.Text = this.SelectedNode.Text;
             // A region node sits under a language node, which sits under a database node, so the
             // grandparent's text gives the database.
@@ -338,11 +341,13 @@ namespace Calvimex.Terminology.Client.GUI
         }
 
         /// <summary>
-        /// A new menu is built on each selection. Region nodes get an empty menu, so nothing can be
-        /// added beneath them.
+        /// A new menu is built on each selection, and the one before is disposed. Region nodes get
+        /// an empty menu, so nothing can be added beneath them.
         /// </summary>
         private void AddMenuForNode(TreeNode node)
         {
+            if (ContextMenuStrip != null)
+                ContextMenuStrip.Dispose();
             ContextMenuStrip = new ContextMenuStrip();
 
             switch (node.SelectedImageIndex)
@@ -400,15 +405,14 @@ namespace Calvimex.Terminology.Client.GUI
             {
                 case (int)IMAGE_INDEX.DATABASE_IMAGE_INDEX:
                     {
-                        IDataSourceSettings subdatasource = null;
+                        // A new instance, as for the database under the root, so that the language
+                        // and region chosen below never change the stored sub data source.
+                        IDataSourceSettings subdatasource = (IDataSourceSettings)Activator.CreateInstance(setting.GetType());
+                        subdatasource.Name = node.Name;
                         if (_datasourceSettings.ContainsKey(node.Name))
                         {
-                            subdatasource = _datasourceSettings[node.Name];
-                        }
-                        else
-                        {
-                            subdatasource = (IDataSourceSettings)Activator.CreateInstance(setting.GetType());
-                            subdatasource.Name = node.Name;
+                            subdatasource.ConnectionString = _datasourceSettings[node.Name].ConnectionString;
+                            subdatasource.AdditionalInfo = _datasourceSettings[node.Name].AdditionalInfo;
                         }
                         setting.SubDataSources.Add(node.Name, subdatasource);
                         break;

@@ -509,7 +509,7 @@ namespace Calvimex.Terminology
         /// <returns>Das Ergebnis der Auswahl (OK, Cancel)</returns>
         protected DialogResult SelectDatabase()
         {
-            DatabaseSelectionDialog dialog = new DatabaseSelectionDialog();
+            using DatabaseSelectionDialog dialog = new DatabaseSelectionDialog();
 
             dialog.DatabaseTreeView.Settings = _configuration.AvailableDataBases;
             dialog.DatabaseTreeView.SelectedSetting = _configuration.CurrentDataSourceSetting;

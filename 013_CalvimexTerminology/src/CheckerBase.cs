@@ -211,13 +211,13 @@ namespace Calvimex.Terminology
                 string prefix = wordPrefix.ToLower();
                 // This code is inside an iterator, so the flag is switched only once enumeration
                 // starts. It is restored before any item is yielded, and the query itself never
-                // reads it.
+                // reads it: the prefix is matched without case against keys of either case.
                 bool oldCaseSensitive = _settings.CaseSensitive;
                 _settings.CaseSensitive = false;
 
                 IEnumerable<KeyValuePair<string, IWord>> entries = 
                     from KeyValuePair<string, IWord> entry in Data 
-                    where entry.Key.StartsWith(prefix) 
+                    where entry.Key.ToLower().StartsWith(prefix) 
                     select entry;
 
                 _settings.CaseSensitive = oldCaseSensitive;
@@ -352,11 +352,10 @@ namespace Calvimex.Terminology
                 .Format(format, Settings.SplittingSettings.GetSeparatorsForRegex(string.Empty), definedWords);
 
             string replacement = @"${first}";
-            // Regex.Escape is used on a replacement string, where only '$' is special. Any
-            // backslash it adds appears literally in the output.
-            replacement += Regex.Escape(Settings.SplittingSettings.Escapes);
+            // In a replacement string only '$' is special, so it alone is doubled.
+            replacement += Settings.SplittingSettings.Escapes.Replace("$", "$$");
             replacement += @"${word}";
-            replacement += Regex.Escape(Settings.SplittingSettings.Escapes);
+            replacement += Settings.SplittingSettings.Escapes.Replace("$", "$$");
             replacement += @"${last}";
 
             return Regex.Replace(text, expression, replacement);

@@ -78,7 +78,9 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 				return;
 			
 			Clipboard.Clear();
-			Clipboard.SetText(rtClipboardContent.Text);
+			// An empty text leaves the clipboard empty, since SetText takes no empty text.
+			if (rtClipboardContent.Text.Length > 0)
+				Clipboard.SetText(rtClipboardContent.Text);
 			OnClipboardChanged();
 		}
 
@@ -92,9 +94,10 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 
 		public FindReplaceResult MarkAll(IWord searchWord, Color color)
 		{
-			// The loop runs until Find reports no further match; the returned count is the sum of
-			// the single marks.
+			// The loop runs from the start of the text until Find reports no further match; the
+			// returned count is the sum of the single marks.
 			_lastFoundPosition = 0;
+			rtClipboardContent.Select(0, 0);
 
 			var result = new FindReplaceResult();
 			FindReplaceResult internalResult;
@@ -217,6 +220,9 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 
 			var result = new FindReplaceResult();
 
+			// Like MarkAll, the replacing runs from the start of the text.
+			_lastFoundPosition = 0;
+			rtClipboardContent.Select(0, 0);
 			FindReplaceResult internalResult;
 			do
 			{

@@ -46,7 +46,9 @@ namespace Calvimex.Terminology.Client.InDesign.CS5
 			}
 			catch (Exception ex)
 			{
+				// 0 tells the plug-in that the application did not start.
 				var result = ex.Message;
+				return 0;
 			}
 			return 1;
 		}

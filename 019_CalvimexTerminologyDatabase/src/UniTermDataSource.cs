@@ -207,14 +207,15 @@ namespace Calvimex.Terminology.Database
         {
             string subEntryString = GetXpathReadRestrictionString();
 
-            // The last predicate drops text equal to the same path in any earlier entry, so
-            // duplicate terms are read only once, from the first entry that has them.
+            // The last predicate drops text equal to the same path in any earlier entry (a string
+            // compared with a node set matches any of its nodes), so duplicate terms are read only
+            // once, from the first entry that has them.
             XpathRead = "//entry"; //TERM 
             XpathRead += subEntryString;
             XpathRead += "[normalize-space(.)!='']";
             XpathRead +=
-                "[not(normalize-space(.) = normalize-space(ancestor::entry/preceding-sibling::entry" +
-                subEntryString + "))]";
+                "[not(normalize-space(.) = ancestor::entry/preceding-sibling::entry" +
+                subEntryString + ")]";
         }
 
         private string GetXpathReadRestrictionString()

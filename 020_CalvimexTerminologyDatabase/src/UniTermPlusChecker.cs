@@ -48,15 +48,15 @@ namespace Calvimex.Terminology.Database
 
         public override bool CheckRead(Calvimex.Terminology.DataTypes.IWord word)
         {
-            // Sources other than UniTermPlusDataSource fall back to the base lookup; for this
-            // source the answer is always true, whatever was found.
+            // Sources other than UniTermPlusDataSource fall back to the base lookup; this source
+            // is first asked for the word, and the base lookup then finds it in the answer.
             if (!(CurrentDataSource is UniTermPlusDataSource))
                 return base.CheckRead(word);
 
             var  dataSource = (UniTermPlusDataSource)CurrentDataSource;
 
             dataSource.Read(word);
-            return true;
+            return base.CheckRead(word);
 
         }
 

@@ -238,9 +238,9 @@ namespace Calvimex.Terminology.Database
 			word.Type = WordType.Undefined;
 			LoadData(result.Elements("l"), word);
 
-			// The key is the element's hash code, so two results with equal text still both get
-			// entries, while Add throws on a hash collision.
-			Data.Add(wordElem.GetHashCode().ToString(), word);
+			// Keyed by text as every data source is, so the stop word files and the checker find
+			// the word; a later result with equal text replaces the earlier one.
+			AddWord(Data, word);
 		}
 
 		protected void LoadData(IEnumerable<XElement> lemmaElems, IWord word)

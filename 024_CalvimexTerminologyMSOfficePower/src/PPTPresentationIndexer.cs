@@ -24,7 +24,7 @@ namespace Calvimex.Terminology.MSOffice.PowerPoint
                 throw new NotSupportedException("Type of object <" + source.GetType().ToString() + "> not supported in " + typeof(PP::Presentation).ToString() + " or " + typeof(PP::Selection).ToString());
 
             // include als separator also the 'unit-delimiter' as there is no other way to specify that a whole textframe it to be taken as token
-            Settings.SplittingSettings.Separators = (Settings.SplittingSettings.Separators).Concat(new char[] { (char)07 }).ToArray();
+            Settings.SplittingSettings.Separators = (Settings.SplittingSettings.Separators).Union(new char[] { (char)07 }).ToArray();
 
             StringBuilder sb = new StringBuilder();
 

@@ -25,13 +25,15 @@ namespace Calvimex.Terminology
                 deleteOnDispose = true;
             }
 
-            type.Load(newFileName);
-
-            if (deleteOnDispose)
+            try
             {
-                // The copy is deleted only after a successful load; if Load throws, the temporary
-                // file is left behind.
-                File.Delete(newFileName);
+                type.Load(newFileName);
+            }
+            finally
+            {
+                // The copy is deleted whether or not the load succeeds.
+                if (deleteOnDispose)
+                    File.Delete(newFileName);
             }
         }
     }

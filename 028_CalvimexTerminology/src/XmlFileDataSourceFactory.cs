@@ -30,8 +30,9 @@ namespace Calvimex.Terminology
                     // "Default_en_US.xml" splits into three parts: dataset, language, region;
                     // empty parts from doubled underscores are dropped.
                     var parts = fileNameOnly.Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
-                    // Names with more than two underscores are skipped entirely.
-                    if (parts.Length <= 3)
+                    // Names with more than two underscores, or of underscores only, are skipped
+                    // entirely.
+                    if (parts.Length > 0 && parts.Length <= 3)
                     {
                         if (! databases.ContainsKey(parts[0]))
                         {

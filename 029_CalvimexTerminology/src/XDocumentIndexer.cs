@@ -45,8 +45,8 @@ namespace Calvimex.Terminology
             else
             {
                 // DescendantNodes covers the whole subtree; CDATA nodes report their own node type
-                // and are left out.
-                foreach (XNode node in element.DescendantNodes().Where(c=>c.NodeType == XmlNodeType.Text))
+                // and are text as well.
+                foreach (XNode node in element.DescendantNodes().Where(c=>c.NodeType == XmlNodeType.Text || c.NodeType == XmlNodeType.CDATA))
                 {
                    		XText text = node as XText;
 						if (text != null) {

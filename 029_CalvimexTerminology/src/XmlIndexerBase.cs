@@ -10,7 +10,7 @@ namespace Calvimex.Terminology
     /// </summary>
     public abstract class XmlIndexerBase : IndexerBase
     {
-        private string _xpath = "//text()[normalize-space(.)!='']"; // select only text nodes with non-space text
+        private string _xpath = ".//text()[normalize-space(.)!='']"; // select only text nodes with non-space text, below the element
 
         public string Xpath { get { return _xpath; } set { _xpath = value; } }
 
@@ -23,10 +23,11 @@ namespace Calvimex.Terminology
             }
             foreach (XmlNode node in element.SelectNodes(Xpath))
             {
-                // The XPath is settable, so non-text nodes it selects must be skipped here.
-                if (node.NodeType == XmlNodeType.Text)
+                // The XPath is settable, so non-text nodes it selects must be skipped here; CDATA
+                // sections are text too.
+                if (node.NodeType == XmlNodeType.Text || node.NodeType == XmlNodeType.CDATA)
                 {
-                    var textNode = node as XmlText;
+                    var textNode = node as XmlCharacterData;
                     foreach (var word in base.Split(textNode.Value))
                         yield return word;
                 }

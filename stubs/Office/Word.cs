@@ -278,14 +278,15 @@ namespace Microsoft.Office.Interop.Word
         {
             _document = document;
             Type = type;
-            _story = new Story(document, text);
+            _story = text == null ? null : new Story(document, text);
             _items = items;
         }
 
         public MsoShapeType Type { get; private set; }
         public GroupShapes GroupItems { get { return Type == MsoShapeType.msoGroup ? new WordShapes(_items) : throw new COMException("This member can only be accessed for a group."); } }
         public CanvasShapes CanvasItems { get { return Type == MsoShapeType.msoCanvas ? new WordShapes(_items) : throw new COMException("This member can only be accessed for a canvas."); } }
-        public TextFrame TextFrame { get { return new WordTextFrame(new WordRange(_story, 0, _story.Text.Length)); } }
+        /// <summary> Only a shape made with text has a text frame (not a group, a canvas, a chart or an OLE object) </summary>
+        public TextFrame TextFrame { get { return _story != null ? new WordTextFrame(new WordRange(_story, 0, _story.Text.Length)) : throw new COMException("This object does not support attached text."); } }
 
         public void Select(ref object Replace) { ((WordSelection)_document.Application.Selection).Set(new WordRange(_document.Body, 0, 0), this); }
     }
@@ -367,7 +368,12 @@ namespace Microsoft.Office.Interop.Word
             return bookmark;
         }
 
-        public IEnumerator GetEnumerator() { return List.ToArray().GetEnumerator(); }
+        /// <summary> By index over the live collection, as Word's: deleting while enumerating skips the next one </summary>
+        public IEnumerator GetEnumerator()
+        {
+            for (int i = 0; i < List.Count(); i++)
+                yield return List.ElementAt(i);
+        }
     }
 
     public class Style

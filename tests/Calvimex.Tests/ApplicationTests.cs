@@ -147,6 +147,13 @@ namespace Calvimex.Tests
 
             application.CheckInput('x', IntPtr.Zero);
             Assert.False(dialog.Visible);
+
+            // Case-sensitive settings keep the database's case, and the typed start still finds it
+            IApplication caseSensitive = Start(change: c => c.ClientSettings.CaseSensitive = true);
+            foreach (char c in " wid")
+                caseSensitive.CheckInput(c, IntPtr.Zero);
+            dialog = Forms.OpenForms.OfType<InputResultDialog>().Last();
+            Assert.Equal(new[] { "Widget" }, TestData.Find<ListBox>(dialog).Items.Cast<object>().Select(i => i.ToString()));
         }
 
         [Fact]
@@ -281,6 +288,12 @@ namespace Calvimex.Tests
             Assert.True(read.CheckerSettings.CaseSensitive);
             Assert.Equal("Green", read.ClientSettings.MarkingSettings.First(m => m.Type == WordType.Term).Color);
             Assert.Equal(5, read.ClientSettings.MarkingSettings.Count);
+
+            var client = new ClientSettings();
+            client.Deserialize(configuration.ClientSettings.Serialize());
+            Assert.True(client.CaseSensitive);
+            Assert.Equal("Green", client.MarkingSettings.First(m => m.Type == WordType.Term).Color);
+            Assert.Equal(5, client.MarkingSettings.Count);
 
             var broken = new Configuration(factory) { CheckerSettings = new CheckerSettings(), IndexerSettings = new IndexerSettings(), RememberDatabaseSetting = true };
             broken.Deserialize("<not xml");

@@ -117,6 +117,8 @@ namespace Calvimex.Tests
             Assert.Equal(FindReplaceError.Success, _dialog.Find(widget).Error);
             Assert.Equal(24, Content.SelectionStart);
             Assert.Equal(FindReplaceError.NoMatch, _dialog.Find(widget).Error);
+            // Marking all starts at the beginning, wherever Find has left the selection
+            Assert.Equal(2, _dialog.MarkAll(widget, "Red").Matches);
 
             _dialog.SetText("a Widget widgets WIDGET Widget");
             _dialog.Settings.CaseSensitive = false;
@@ -144,6 +146,11 @@ namespace Calvimex.Tests
 
             Assert.Equal("the Widget", Clipboard.GetText());
             Assert.Equal(new[] { "changing", "changing", "changed" }, events);
+
+            _dialog.SetText(string.Empty);
+            copyBack.PerformClick();
+            Assert.False(Clipboard.ContainsText());
+            Assert.Equal("changed", events.Last());
         }
 
         [Fact]

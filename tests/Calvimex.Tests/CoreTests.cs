@@ -29,6 +29,13 @@ namespace Calvimex.Tests
 
             Assert.Equal(WordType.Term, TypeOf(index, "clr wrapper"));
             Assert.DoesNotContain(index.Entries, e => e.Key == "wrapper" || e.Key.Contains("\""));
+
+            // An escape character that regular expressions know as well
+            IChecker checker = TestData.Checker(TestData.Copy("Xml"), "Product");
+            checker.Settings.SplittingSettings.Escapes = "|";
+            IIndexer indexer = TestData.Wire(checker, new StringIndexer());
+            indexer.Settings.SplittingSettings.Escapes = "|";
+            Assert.Equal(WordType.Term, TypeOf(indexer.Indicate("use the CLR Wrapper now"), "clr wrapper"));
         }
 
         [Fact]
@@ -115,17 +122,19 @@ namespace Calvimex.Tests
             var txt = TestData.Wire(checker, new TxtFileIndexer()).Indicate(texts);
             var xmlFile = TestData.Wire(checker, new XmlFileIndexer()).Indicate(Path.Combine(texts, "a.xml"));
             var xmlFolder = TestData.Wire(checker, new XmlDirectoryIndexer()).Indicate(texts);
-            var xmlString = TestData.Wire(checker, ObjectBuilder.Resolve<IIndexer>("", "XmlStringIndexer", TestData.Config)).Indicate("<p>The <b>Widget</b></p>");
+            var xmlString = TestData.Wire(checker, ObjectBuilder.Resolve<IIndexer>("", "XmlStringIndexer", TestData.Config)).Indicate("<p>The <b><![CDATA[Widget]]></b></p>");
             var document = new XmlDocument();
-            document.LoadXml("<p>Gadget</p>");
+            document.LoadXml("<p>Gadget<q>Widget</q></p>");
             var xmlDocument = TestData.Wire(checker, ObjectBuilder.Resolve<IIndexer>("", "XmlDocumentIndexer", "")).Indicate(document);
-            var xDocument = TestData.Wire(checker, new XDocumentIndexer()).Indicate(XDocument.Parse("<p>API <i>x</i> Widget</p>"));
+            var xmlElement = TestData.Wire(checker, ObjectBuilder.Resolve<IIndexer>("", "XmlDocumentIndexer", "")).Indicate(document.SelectSingleNode("//q"));
+            var xDocument = TestData.Wire(checker, new XDocumentIndexer()).Indicate(XDocument.Parse("<p>API <i>x</i> <![CDATA[Widget]]></p>"));
 
             Assert.Equal(new[] { "the", "widget", "works", "gadget", "breaks" }, txt.Entries.Select(e => e.Key));
             Assert.Equal(new[] { "the", "widget", "and", "gadget" }, xmlFile.Entries.Select(e => e.Key));
             Assert.Equal(WordType.Abbreviation, TypeOf(xmlFolder, "api"));
             Assert.Equal(WordType.Term, TypeOf(xmlString, "widget"));
             Assert.Equal(WordType.Dont, TypeOf(xmlDocument, "gadget"));
+            Assert.Equal(new[] { "widget" }, xmlElement.Entries.Select(e => e.Key));
             Assert.Equal(new[] { "api", "widget" }, xDocument.Entries.Select(e => e.Key));
         }
 
@@ -166,13 +175,16 @@ namespace Calvimex.Tests
             Assert.False(read.SplittingSettings.IngnoreStartingWithNumbers);
             Assert.True(read.SplittingSettings.RemoveControlCharacters);
 
-            var source = new DataSourceSettings { Name = "Product", ConnectionString = "db", Language = new Language { Name = "de", Region = "CH" } };
+            var source = new DataSourceSettings { Name = "Product", ConnectionString = "db", AdditionalInfo = "R&D@@<a>", Language = new Language { Name = "de", Region = "CH" } };
             source.SubDataSources.Add("Sub", new DataSourceSettings { Name = "Sub" });
+            source.SubDataSources["Sub"].SubDataSources.Add("Leaf", new DataSourceSettings { Name = "Leaf" });
             var readSource = new DataSourceSettings();
             readSource.Deserialize(source.Serialize());
             Assert.Equal("de-CH", readSource.Language.ToString());
             Assert.Equal("db", readSource.ConnectionString);
+            Assert.Equal("R&D@@<a>", readSource.AdditionalInfo);
             Assert.Equal(new[] { "Sub" }, readSource.SubDataSources.Keys);
+            Assert.Equal(new[] { "Leaf" }, readSource.SubDataSources["Sub"].SubDataSources.Keys);
         }
 
         [Fact]

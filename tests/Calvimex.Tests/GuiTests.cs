@@ -55,11 +55,17 @@ namespace Calvimex.Tests
 
                 tree.SelectedNode = main.Nodes["Sub"].Nodes["fr"];
                 Assert.Equal("fr", tree.SelectedSetting.SubDataSources["Sub"].Language.Name);
+                Assert.Equal(string.Empty, tree.Settings.Single(s => s.Name == "Sub").Language.Name);
 
                 tree.SelectedNode = root;
                 Assert.Null(tree.SelectedSetting);
                 tree.SelectedSetting = selected;
                 Assert.Equal(@"Databases\Main\de\AT", tree.SelectedNode.FullPath);
+
+                // Its own settings given back (the sub-database comes with its parent)
+                tree.Settings = tree.Settings.Where(s => s.Name != "Sub");
+                Assert.Equal(new[] { "Main", "Sub", "Other" }, tree.Settings.Select(s => s.Name));
+                Assert.Equal(new[] { "Main", "Other" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
             }
         }
 

@@ -54,6 +54,13 @@ namespace Calvimex.Tests
 
             StartBridge("en_US").Dispose();
             Assert.Equal("en", CultureInfo.CurrentUICulture.Name);
+
+            // A config loaded last without the licence container: the application cannot start
+            ObjectBuilder.Resolve<IIndexer>("", "XmlStringIndexer", TestData.Config);
+            ClientSessionWrapper.Open("Plugin.pln", "en_US", string.Empty);
+            using (var failing = new CLIApplication())
+            fixed (byte* name = Encoding.ASCII.GetBytes("Plugin.pln\0"))
+                Assert.Equal(0, failing.ApplicationInit((sbyte*)name));
         }
 
         [Fact]

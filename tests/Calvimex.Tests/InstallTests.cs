@@ -64,6 +64,9 @@ namespace Calvimex.Tests
             IIndex index = TestData.Wire(checker, new StringIndexer()).Indicate("the Widget, not the Gadget");
             Assert.Equal(WordType.Term, index.Entries.Single(e => e.Key == "widget").Type);
             Assert.Equal(WordType.Dont, index.Entries.Single(e => e.Key == "gadget").Type);
+
+            // No config file in the target: the installer host is told
+            Assert.ThrowsAny<Exception>(() => Run(new Configuration(), true, "target=" + TempFolder(), "databasedir=" + database));
         }
 
         [Theory]
@@ -143,6 +146,9 @@ namespace Calvimex.Tests
             Registry.LocalMachine.OpenSubKey(key + stamp, true).SetValue("Stamp", "ZSYSSYSY");
             Run(new SetEnvironment(), true, "target=" + TempFolder(), "RegKeyStamp=" + stamp);
             Assert.Equal("ZSYSSYSY", Registry.LocalMachine.OpenSubKey(key + stamp).GetValue("Stamp"));
+
+            // No target: the installer host is told
+            Assert.ThrowsAny<Exception>(() => Run(new SetEnvironment(), true, "RegKeyStamp=" + stamp));
         }
     }
 }

@@ -110,6 +110,7 @@ namespace Calvimex.Tests
             Shape box = document.AddShape(MsoShapeType.msoTextBox, "a Gadget in a box\r");
             Shape onCanvas = document.AddShape(MsoShapeType.msoTextBox, "Widget on canvas\r");
             document.AddShape(MsoShapeType.msoGroup, null, box, document.AddShape(MsoShapeType.msoCanvas, null, onCanvas));
+            document.AddShape(MsoShapeType.msoChart, null);
 
             Click("btTermChecking");
 
@@ -145,6 +146,7 @@ namespace Calvimex.Tests
         {
             Document document = _word.Documents.Add("A Gadget, a Gadget and a Gadget.\r");
             Shape box = document.AddShape(MsoShapeType.msoTextBox, "Gadget\r");
+            document.AddShape(MsoShapeType.msoEmbeddedOLEObject, null);
             Click("btTermChecking");
             IndexViewDialog view = Forms.OpenForms.OfType<IndexViewDialog>().Single();
             TreeView tree = TestData.Find<TreeView>(view);
@@ -222,6 +224,7 @@ namespace Calvimex.Tests
             Shape inCanvas = document.AddShape(MsoShapeType.msoTextBox, "Gadget\r");
             document.AddShape(MsoShapeType.msoGroup, null, document.AddShape(MsoShapeType.msoTextBox, "CLR Wrapper\r"), document.AddShape(MsoShapeType.msoCanvas, null, inCanvas));
             document.AddShape(MsoShapeType.msoAutoShape, "hidden\r");
+            document.AddShape(MsoShapeType.msoLinkedPicture, null);
             Func<object, string[]> words = source => TestData.Wire(checker, new WordDocumentIndexer()).Indicate(source).Entries.Select(e => e.Key).OrderBy(k => k).ToArray();
 
             Assert.Equal(new[] { "clr wrapper", "gadget", "the", "widget" }, words(document));

@@ -88,23 +88,28 @@ namespace Calvimex.Terminology.Settings
 
         /// <summary>
         /// Appends every MarkingSettings element found at any depth and keeps the existing entries.
-        /// The resolver is nulled so loading never fetches external DTDs or entities.
+        /// The text is read as a fragment, so the root-less fragments of Serialize load as well as
+        /// a whole settings document. The resolver is nulled so loading never fetches external
+        /// DTDs or entities.
         /// </summary>
         public void Deserialize(string xml)
         {
-            XmlDocument d = new XmlDocument();
-            d.XmlResolver = null;
-            d.LoadXml(xml);
+            XmlReader d = XmlReader.Create(new StringReader(xml), new XmlReaderSettings { ConformanceLevel = ConformanceLevel.Fragment, XmlResolver = null });
 
             XmlSerializer serializer;
             XmlReader reader;
-            foreach (XmlNode node in d.SelectNodes("//MarkingSettings"))
+            while (!d.EOF)
             {
+                if (d.NodeType != XmlNodeType.Element || d.Name != "MarkingSettings")
+                {
+                    d.Read();
+                    continue;
+                }
                 // A fresh serializer is built for each node. Each element is read on its own from
-                // its OuterXml.
+                // its OuterXml, which moves the reader past it.
                 serializer = new XmlSerializer(typeof(MarkingSettings));
 
-                reader = XmlReader.Create(new StringReader(node.OuterXml));
+                reader = XmlReader.Create(new StringReader(d.ReadOuterXml()));
                 Add((IMarkingSettings)serializer.Deserialize(reader));
             }
         }

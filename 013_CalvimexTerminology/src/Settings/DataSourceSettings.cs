@@ -1,6 +1,7 @@
 #region usings
 using System;
 using System.Collections.Generic;
+using System.Security;
 using System.Xml.Linq;
 
 #endregion
@@ -111,15 +112,15 @@ namespace Calvimex.Terminology.Settings
 
         public string Serialize()
         {
-            // Values are concatenated without escaping, so a value containing markup characters
-            // changes the resulting XML.
-            string xml = "<DataSourceSettings>\n<ConnectionString>" + ConnectionString + "</ConnectionString>\n";
-            xml += "<Name>" + Name + "</Name>" +
-                        "<AdditionalInfo>" + AdditionalInfo + "</AdditionalInfo>" +
+            // Values are escaped, so a value containing markup characters reads back as it was.
+            string xml = "<DataSourceSettings>\n<ConnectionString>" + SecurityElement.Escape(ConnectionString) + "</ConnectionString>\n";
+            xml += "<Name>" + SecurityElement.Escape(Name) + "</Name>" +
+                        "<AdditionalInfo>" + SecurityElement.Escape(AdditionalInfo) + "</AdditionalInfo>" +
                         "<Language>\n" +
-                            "<Name>" + Language.Name + "</Name>" +
-                            "<Region>" + Language.Region + "</Region>" +
-                        "</Language>";
+                            "<Name>" + SecurityElement.Escape(Language.Name) + "</Name>" +
+                            "<Region>" + SecurityElement.Escape(Language.Region) + "</Region>" +
+                        "</Language>" +
+                        "<CaseSensitive>" + CaseSensitive + "</CaseSensitive>";
 
             // Each sub-source's XML is nested inside this element, and Deserialize reads it back
             // from there.
@@ -156,17 +157,14 @@ namespace Calvimex.Terminology.Settings
             Language.Name = dataSourceSettings.Element(@"Language").Element(@"Name").Value;
             Language.Region = dataSourceSettings.Element(@"Language").Element(@"Region").Value;
 
-            // Serialize never writes CaseSensitive, so this only applies to XML produced
-            // elsewhere.
             if (dataSourceSettings.Element(@"CaseSensitive") != null)
             {
                 CaseSensitive = 
                     bool.Parse(dataSourceSettings.Element(@"CaseSensitive").Value);
             }
 
-            // Descendants searches all depths, so grandchildren are added here and again inside
-            // their own parent. Sub-sources with the same Name make Add throw.
-            foreach (XElement ele in dataSourceSettings.Descendants("DataSourceSettings"))
+            // Only the direct children are added here; each reads its own sub-sources in turn.
+            foreach (XElement ele in dataSourceSettings.Elements("DataSourceSettings"))
             {
                 DataSourceSettings dss = new DataSourceSettings();
                 dss.Deserialize(ele);

@@ -59,7 +59,8 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
       /// </summary>
       internal static void RemoveTermCheckBookmarks(this Bookmarks bookmarks)
       {
-         System.Collections.IEnumerator enumBookm = bookmarks.GetEnumerator();
+         // Word's collection shrinks with each deletion, so the bookmarks are taken first.
+         System.Collections.IEnumerator enumBookm = new List<Bookmark>(bookmarks.GetTermCheckBookmarks()).GetEnumerator();
          while (enumBookm.MoveNext())
          {
             if (((Bookmark)enumBookm.Current).Name.StartsWith(_oldStyle))

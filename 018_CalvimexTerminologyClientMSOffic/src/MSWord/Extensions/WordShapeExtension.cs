@@ -8,7 +8,8 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
 {
     /// <summary>
     /// Dispatches find and replace by shape type: canvases and groups pass their contained items
-    /// on, autoshapes, lines and pictures are skipped, and every other type is searched through its
+    /// on, autoshapes, lines, pictures and the shapes without a text frame (charts, OLE objects and
+    /// controls, linked pictures, media) are skipped, and every other type is searched through its
     /// text frame.
     /// </summary>
     static class WordShapeExtension
@@ -54,6 +55,12 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
                         break;
                     }
                 case MsoShapeType.msoPicture:
+                case MsoShapeType.msoChart:
+                case MsoShapeType.msoEmbeddedOLEObject:
+                case MsoShapeType.msoLinkedOLEObject:
+                case MsoShapeType.msoOLEControlObject:
+                case MsoShapeType.msoLinkedPicture:
+                case MsoShapeType.msoMedia:
                     {
                         //ignore for now
 
@@ -128,6 +135,12 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
                         break;
                     }
                 case MsoShapeType.msoPicture:
+                case MsoShapeType.msoChart:
+                case MsoShapeType.msoEmbeddedOLEObject:
+                case MsoShapeType.msoLinkedOLEObject:
+                case MsoShapeType.msoOLEControlObject:
+                case MsoShapeType.msoLinkedPicture:
+                case MsoShapeType.msoMedia:
                     {
                         //ignore for now
 

@@ -120,7 +120,8 @@ namespace Calvimex.Terminology.MSOffice.Word
         }
 
         /// <summary>
-        /// Yields nothing for null, auto shapes, lines and pictures. Containers recurse, and every
+        /// Yields nothing for null, auto shapes, lines, pictures and the shapes without a text frame
+        /// (charts, OLE objects and controls, linked pictures, media). Containers recurse, and every
         /// other type yields its text frame range.
         /// </summary>
         protected IEnumerable<Microsoft.Office.Interop.Word.Range> Split(Shape shape)
@@ -149,6 +150,12 @@ namespace Calvimex.Terminology.MSOffice.Word
                     case MsoShapeType.msoLine:
                         break;
                     case MsoShapeType.msoPicture:
+                    case MsoShapeType.msoChart:
+                    case MsoShapeType.msoEmbeddedOLEObject:
+                    case MsoShapeType.msoLinkedOLEObject:
+                    case MsoShapeType.msoOLEControlObject:
+                    case MsoShapeType.msoLinkedPicture:
+                    case MsoShapeType.msoMedia:
                         break;
                     case MsoShapeType.msoTextBox:
                         range = shape.TextFrame.TextRange;
