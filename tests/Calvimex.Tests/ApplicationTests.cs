@@ -149,10 +149,11 @@ namespace Calvimex.Tests
             Assert.False(dialog.Visible);
 
             // Case-sensitive settings keep the database's case, and the typed start still finds it
+            TestData.CloseForms();
             IApplication caseSensitive = Start(change: c => c.ClientSettings.CaseSensitive = true);
             foreach (char c in " wid")
                 caseSensitive.CheckInput(c, IntPtr.Zero);
-            dialog = Forms.OpenForms.OfType<InputResultDialog>().Last();
+            dialog = Forms.OpenForms.OfType<InputResultDialog>().Single();
             Assert.Equal(new[] { "Widget" }, TestData.Find<ListBox>(dialog).Items.Cast<object>().Select(i => i.ToString()));
         }
 
