@@ -92,6 +92,9 @@ namespace Calvimex.Terminology.Client.ClipboardListener
                 exception.ToString();
                 return; 
             }
+            // An emptied clipboard gives no data object; there is nothing to show either.
+            if (iData == null)
+                return;
 
             // Content without Unicode text yields null here, and the event still fires.
             _lastClipboardText = (string) iData.GetData(DataFormats.UnicodeText);

@@ -103,6 +103,19 @@ namespace Calvimex.Tests
             _adapter.CheckCharacter('W', Content.Handle);
             _adapter.CheckCharacter('i', Content.Handle);
             Assert.True(Forms.OpenForms.OfType<InputResultDialog>().Single().Visible);
+
+            // An emptied clipboard (the copy-back of an empty text clears it) is passed over
+            var errors = new List<Exception>();
+            System.Threading.ThreadExceptionEventHandler failed = (s, e) => errors.Add(e.Exception);
+            Forms.ThreadException += failed;
+            Clipboard.Clear();
+            for (int wait = 0; wait < 20; wait++)
+            {
+                Forms.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            Forms.ThreadException -= failed;
+            Assert.Empty(errors);
         }
 
         [Fact]
