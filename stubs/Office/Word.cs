@@ -1,7 +1,8 @@
 // Stand-in for Microsoft Word 2010 (Microsoft.Office.Interop.Word): the members the Word add-in and
 // the Word indexer call, over a plain working Word: documents of text with a character style per
-// character, a style list, bookmarks, ranges that follow edits, shapes (text boxes, groups, canvases)
-// and a selection. The interfaces of 025_Microsoft/src/Microsoft get their further members here.
+// character, a style list, bookmarks, ranges that follow edits, shapes (text boxes, groups, canvases;
+// a chart or OLE object has no text frame) and a selection. The interfaces of
+// 025_Microsoft/src/Microsoft get their further members here.
 using System;
 using System.Collections;
 using System.Collections.Generic;
