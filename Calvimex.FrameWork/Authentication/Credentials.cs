@@ -1,15 +1,14 @@
 namespace Calvimex.FrameWork.Authentication
 {
-    public partial class Credentials
+    public partial class Credentials : System.MarshalByRefObject
     {
         /// <summary>
-        /// The server to log on to.
+        /// Both parts are created here, so Server and User are never null right after construction.
         /// </summary>
-        internal ServerCredentials Server { get; set; }
-
-        /// <summary>
-        /// The user that logs on.
-        /// </summary>
-        public UserCredentials User { get; set; }
+        public Credentials()
+        {
+            Server = new ServerCredentials();
+            User = new UserCredentials();
+        }
     }
 }

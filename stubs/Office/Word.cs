@@ -2,7 +2,7 @@
 // the Word indexer call, over a plain working Word: documents of text with a character style per
 // character, a style list, bookmarks, ranges that follow edits, shapes (text boxes, groups, canvases;
 // a chart or OLE object has no text frame) and a selection. The interfaces of
-// 025_Microsoft/src/Microsoft get their further members here.
+// CanvasShapes.cs and WordInterop.cs get their further members here.
 using System;
 using System.Collections;
 using System.Collections.Generic;

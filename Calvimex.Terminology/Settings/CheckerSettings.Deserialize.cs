@@ -1,0 +1,13 @@
+namespace Calvimex.Terminology.Settings
+{
+    public partial class CheckerSettings
+    {
+        /// <summary>
+        /// Reads back what Serialize wrote: the splitting settings.
+        /// </summary>
+        public void Deserialize(string data)
+        {
+            SplittingSettings.Deserialize(data);
+        }
+    }
+}
