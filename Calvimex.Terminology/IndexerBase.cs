@@ -131,8 +131,7 @@ namespace Calvimex.Terminology
             {
                 // Each read returns a new, separate empty Index, so adding to it never affects a
                 // later read.
-                IIndex index = new Index();
-                return index;
+                return new Index();
             }
         }
 
@@ -269,10 +268,9 @@ namespace Calvimex.Terminology
 
             // Escapes is regex-escaped here. The separators go inside a character class, so
             // GetSeparatorsForRegex must return class-ready text.
-            string format = string.Format(expression, Regex.Escape(Settings.SplittingSettings.Escapes), Settings.SplittingSettings.GetSeparatorsForRegex(string.Empty));
+            string pattern = string.Format(expression, Regex.Escape(Settings.SplittingSettings.Escapes), Settings.SplittingSettings.GetSeparatorsForRegex(string.Empty));
 
-            Regex regex = new Regex(format);
-            return regex;
+            return new Regex(pattern);
         }
 
         public abstract IIndex Indicate(object source);
