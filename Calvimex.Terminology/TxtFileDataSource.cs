@@ -13,14 +13,14 @@ namespace Calvimex.Terminology
 		{
 			// The query is lazy, so files are checked and read only when Aggregate enumerates it;
 			// a missing file is skipped rather than failing the read.
-			var fileList = from fileName in GetDataFiles()
+			var allWords = from fileName in GetDataFiles()
 			               where CheckFileExists(fileName)
 			               from word in ReadWords(fileName)
 			               select word;
 
 			// Data is the seed and AddWord is called once per word, so words are added in file
 			// order: stop, abbreviation, term, forbidden, then working words.
-			fileList.Aggregate(Data, AddWord);
+			allWords.Aggregate(Data, AddWord);
 			ReadStopWordsSpecial();
 		}
 
