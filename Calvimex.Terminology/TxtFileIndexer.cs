@@ -20,11 +20,11 @@ namespace Calvimex.Terminology
 
 			var index = DefaultIndex;
 
-			var directoryEnum = CollectFiles(directory as string);
+			var files = CollectFiles(directory as string);
 
-			var words = from terms in directoryEnum.SelectMany(Split)
-			            where IsTermCandidate(terms)
-			            select terms;
+			var words = from word in files.SelectMany(Split)
+			            where IsTermCandidate(word)
+			            select word;
 
 			// Aggregate forces the lazy query; files are read only now, one at a time, with every
 			// line of a file loaded at once by ReadAllLines.
