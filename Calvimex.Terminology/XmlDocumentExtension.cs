@@ -11,10 +11,10 @@ namespace Calvimex.Terminology
         /// Loads through a temporary copy when the file cannot be read directly, and removes the
         /// copy afterwards.
         /// </summary>
-        public static void LoadReadOnly(this XmlDocument type, string fileName)
+        public static void LoadReadOnly(this XmlDocument document, string fileName)
         {
             var newFileName = fileName;
-            var deleteOnDispose = false;
+            var deleteCopy = false;
 
             if (!FileUtilities.IsFileReadable(newFileName))
             {
@@ -22,17 +22,17 @@ namespace Calvimex.Terminology
                 // Overwrite is needed because GetTempFileName already creates an empty file at
                 // that path.
                 File.Copy(fileName, newFileName, true);
-                deleteOnDispose = true;
+                deleteCopy = true;
             }
 
             try
             {
-                type.Load(newFileName);
+                document.Load(newFileName);
             }
             finally
             {
                 // The copy is deleted whether or not the load succeeds.
-                if (deleteOnDispose)
+                if (deleteCopy)
                     File.Delete(newFileName);
             }
         }
