@@ -228,8 +228,7 @@ namespace Calvimex.Terminology
             {
                 if (node.NodeType == XmlNodeType.Text)
                 {
-                    var textNode = node as XmlText;
-                    yield return textNode;
+                    yield return node as XmlText;
                 }
             }
         }
@@ -283,8 +282,8 @@ namespace Calvimex.Terminology
 
             // Entry type "Term" selects /Calvimex/TermChecker/Terms; a type without a matching
             // element gives a null root node.
-            var xtype = string.Format(this.XpathWrite, entry.Type + "s");
-            var rootNode = this._doc.SelectSingleNode(xtype, this.Nsmgr);
+            var xpath = string.Format(this.XpathWrite, entry.Type + "s");
+            var rootNode = this._doc.SelectSingleNode(xpath, this.Nsmgr);
             this.WriteNode(rootNode, entry);
         }
 
@@ -309,27 +308,25 @@ namespace Calvimex.Terminology
         /// </summary>
         protected virtual string GetXMLBasicString()
         {
-            var xml = "<?xml version=\"1.0\"?>\n" +
+            return "<?xml version=\"1.0\"?>\n" +
                       "<Calvimex>\n" +
                       "<TermChecker>\n" + "<StopWords/>\n" + "<Abbreviations/>\n" + "<Terms/>\n" + "<Donts/>\n" +
                       "<Undefineds/>\n" + "</TermChecker>\n" + "</Calvimex>\n";
-
-            return xml;
         }
 
         protected virtual WordType GetWordType(XmlText textNode)
         {
             // Finds the category element, the ancestor whose parent is TermChecker.
-            var xtype = "ancestor::*[parent::TermChecker]";
-            var type = textNode.SelectSingleNode(xtype);
+            var xpath = "ancestor::*[parent::TermChecker]";
+            var category = textNode.SelectSingleNode(xpath);
 
-            if (type == null)
+            if (category == null)
             {
                 // Text outside a category element gets WordType.Undefined.
                 return WordType.Undefined;
             }
 
-            return this.GetWordType(type.Name);
+            return this.GetWordType(category.Name);
         }
     }
 }
