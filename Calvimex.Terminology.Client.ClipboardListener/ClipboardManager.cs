@@ -14,7 +14,7 @@ namespace Calvimex.Terminology.Client.ClipboardListener
     {
         private static ClipboardManager _instance;
         private bool _isRegistered;
-        private IntPtr _clipboardInstance;
+        private IntPtr _nextClipboardViewer;
         private string _lastClipboardText;
 
         public event EventHandler ClipboardChanged;
@@ -58,7 +58,7 @@ namespace Calvimex.Terminology.Client.ClipboardListener
             AssignHandle(handle);
             // SetClipboardViewer returns the next viewer in the chain; it is kept so notifications
             // can be passed on.
-            _clipboardInstance = User32.SetClipboardViewer(handle);
+            _nextClipboardViewer = User32.SetClipboardViewer(handle);
             _isRegistered = true;
         }
 
@@ -69,7 +69,7 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 
             ReleaseHandle();
             // Removes this window from the chain, handing its neighbours the stored next viewer.
-            User32.ChangeClipboardChain(handle, _clipboardInstance);
+            User32.ChangeClipboardChain(handle, _nextClipboardViewer);
             _isRegistered = false;
         }
 
@@ -114,17 +114,17 @@ namespace Calvimex.Terminology.Client.ClipboardListener
                 case User32.Msgs.WM_DRAWCLIPBOARD:
                     GetClipboardData();
                     // Passing the message on keeps later viewers in the chain notified.
-                    User32.SendMessage(_clipboardInstance, m.Msg, m.WParam, m.LParam);
+                    User32.SendMessage(_nextClipboardViewer, m.Msg, m.WParam, m.LParam);
                     break;
                 case User32.Msgs.WM_CHANGECBCHAIN:
                     // When our next viewer leaves, the one after it (LParam) takes its place.
-                    if (m.WParam == _clipboardInstance)
+                    if (m.WParam == _nextClipboardViewer)
                     {
-                        _clipboardInstance = m.LParam;
+                        _nextClipboardViewer = m.LParam;
                     }
                     else
                     {
-                        User32.SendMessage(_clipboardInstance, m.Msg, m.WParam, m.LParam);
+                        User32.SendMessage(_nextClipboardViewer, m.Msg, m.WParam, m.LParam);
                     }
                     break;
                 default:
