@@ -124,14 +124,10 @@ namespace Calvimex.Terminology.Client.ClipboardListener
   
 			public bool TermMining(string text)
 			{
-				var result = false;
-				
 				if (!IsInit)
-					return result;
+					return false;
 
-				result = _termapp.TermMining(text);
-				
-				return result;
+				return _termapp.TermMining(text);
 			}
 
 		
