@@ -47,7 +47,7 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 
 				_contentDialog = contentDialog;
 
-				_termapp = ObjectBuilder.Resolve<IApplication>(_editorName, _termAppContainerType, _configurationFile, _editorName);
+				_termapp = ObjectBuilder.Resolve<IApplication>(_editorName, _termAppTypeName, _configurationFile, _editorName);
 				_termapp.Init(_contentDialog);
 				// The term application works in the two-letter language of the current UI culture,
 				// e.g. "de" for de-DE.
@@ -142,8 +142,8 @@ namespace Calvimex.Terminology.Client.ClipboardListener
 				// its type, and a later setting repaints overlaps of an earlier one.
 				foreach (IMarkingSettings setting in _termapp.ClientSettings.MarkingSettings.Where(c => c.MarkType))
 				{
-				    var _terms = terms.ToArray();
-					foreach (IIndexEntry term in _terms.Where(c=> c.Type == setting.Type))
+				    var entries = terms.ToArray();
+					foreach (IIndexEntry term in entries.Where(c=> c.Type == setting.Type))
 					{
 						_contentDialog.MarkAll(term.ToWord(), setting.Color);
 					}
@@ -177,9 +177,9 @@ namespace Calvimex.Terminology.Client.ClipboardListener
             }
 
             #region private parts
-            private static string _termAppContainerType = "TermApplication";
-            private static string _configuriationFileName = "Calvimex.Terminology.Application.dll.config";
-            private static string _configurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _configuriationFileName);
+            private static string _termAppTypeName = "TermApplication";
+            private static string _configurationFileName = "Calvimex.Terminology.Application.dll.config";
+            private static string _configurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _configurationFileName);
             private static string _editorName = "Calvimex.ClipboardListener";
             private IApplication _termapp;
             private bool _isInit;
