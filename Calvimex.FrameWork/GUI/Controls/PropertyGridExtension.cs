@@ -148,17 +148,17 @@ namespace Calvimex.FrameWork.GUI.Controls
 
             // Get Property for the selected Object and get Property PropertyPages
             const BindingFlags bFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty;
-            var PropertyTabsProperty = selType.InvokeMember("PropertyTabs", bFlags, null, SelectedObject, null)
+            var tabTypes = selType.InvokeMember("PropertyTabs", bFlags, null, SelectedObject, null)
                 as IList<Type>;
-            if(PropertyTabsProperty == null) return; // No PropertyPages available.
+            if(tabTypes == null) return; // No PropertyPages available.
 
-            foreach (var instance in PropertyTabsProperty)
+            foreach (var tabType in tabTypes)
             {
-                PropertyTabs.AddTabType(instance, PropertyTabScope.Document);
+                PropertyTabs.AddTabType(tabType, PropertyTabScope.Document);
             }
             // Only a non-empty list reveals the toolbar buttons; an empty list leaves the toolbar
             // as it stands.
-            if(PropertyTabsProperty.Count > 0)
+            if(tabTypes.Count > 0)
                 OrganizeToolbarsWithCustomTabPages();
             else
                 OrganizeToolbarsDefault();
