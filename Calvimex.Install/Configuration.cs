@@ -151,7 +151,7 @@ namespace Calvimex.Install
         {
             GetInstPath();
             GetDatabasePath();
-            GetDataBase();
+            GetDatabaseType();
         }
 
         private void Configure()
@@ -265,7 +265,7 @@ namespace Calvimex.Install
             return _instPath;
         }
 
-        private string GetDataBase()
+        private string GetDatabaseType()
         {
             if (Context.Parameters.ContainsKey("databaseType"))
             {
