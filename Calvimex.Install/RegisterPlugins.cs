@@ -150,9 +150,9 @@ namespace Calvimex.Install
 					Context.LogMessage("no maker.ini parameter available!!!");
 
 					RegistryKey hklm = Microsoft.Win32.Registry.LocalMachine;
-					RegistryKey subkeyHK = hklm.OpenSubKey("SOFTWARE");
-					RegistryKey subkeySQ = subkeyHK.OpenSubKey("Adobe");
-					RegistryKey subkeyFM = subkeySQ.OpenSubKey("FrameMaker");
+					RegistryKey subkeySoftware = hklm.OpenSubKey("SOFTWARE");
+					RegistryKey subkeyAdobe = subkeySoftware.OpenSubKey("Adobe");
+					RegistryKey subkeyFM = subkeyAdobe.OpenSubKey("FrameMaker");
 
 					// loop on the FM versions!!!
 					RegistryKey subkeyVersion = subkeyFM.OpenSubKey("14");
@@ -170,8 +170,8 @@ namespace Calvimex.Install
 					_makeriniFile = subkeyVersion.GetValue("IniFile", string.Empty).ToString();
 					Context.LogMessage("maker.ini file is from registry: " + _makeriniFile);
 
-					subkeyHK.Close();
-					subkeySQ.Close();
+					subkeySoftware.Close();
+					subkeyAdobe.Close();
 					subkeyFM.Close();
 					subkeyVersion.Close();
 				}
@@ -197,9 +197,9 @@ namespace Calvimex.Install
 					Context.LogMessage("no fmhome parameter available!!!");
 
 					RegistryKey hklm = Microsoft.Win32.Registry.LocalMachine;
-					RegistryKey subkeyHK = hklm.OpenSubKey("SOFTWARE");
-					RegistryKey subkeySQ = subkeyHK.OpenSubKey("Adobe");
-					RegistryKey subkeyFM = subkeySQ.OpenSubKey("FrameMaker");
+					RegistryKey subkeySoftware = hklm.OpenSubKey("SOFTWARE");
+					RegistryKey subkeyAdobe = subkeySoftware.OpenSubKey("Adobe");
+					RegistryKey subkeyFM = subkeyAdobe.OpenSubKey("FrameMaker");
 
 					// loop on the FM versions!!!
 					RegistryKey subkeyVersion = subkeyFM.OpenSubKey("14");
@@ -215,8 +215,8 @@ namespace Calvimex.Install
 					_fmHome = subkeyVersion.GetValue("FMHome", string.Empty).ToString();
 					Context.LogMessage("FMHome directory from registry is: " + _fmHome);
 
-					subkeyHK.Close();
-					subkeySQ.Close();
+					subkeySoftware.Close();
+					subkeyAdobe.Close();
 					subkeyFM.Close();
 					subkeyVersion.Close();
 				}
