@@ -383,16 +383,16 @@ namespace Calvimex.Install
 			// is also scanned, but its value is at most 0 here, so it never raises the result.
 			int highest = 0;
 			RegistryKey key;
-			int res;
+			int loadOrder;
 			foreach (string item in keyParent.GetSubKeyNames())
 			{
 				// Open Key
 				key = keyParent.OpenSubKey(item, false);
 				if (key != null)
 				{
-					res = System.Convert.ToInt32(key.GetValue("LoadOrder", "-1").ToString());
-					if (res > highest)
-						highest = res;
+					loadOrder = System.Convert.ToInt32(key.GetValue("LoadOrder", "-1").ToString());
+					if (loadOrder > highest)
+						highest = loadOrder;
 					key.Close();
 				}
 			}
