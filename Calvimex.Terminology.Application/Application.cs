@@ -222,7 +222,7 @@ namespace Calvimex.Terminology
                 return null;
             }
 
-            IIndex dataSource;
+            IIndex index;
             try
             {
 
@@ -233,7 +233,7 @@ namespace Calvimex.Terminology
                     _wordsDialog.DataSource = null;    // Release old DataSource
                 }
 
-                dataSource = _indexer.Indicate(data);
+                index = _indexer.Indicate(data);
 
                 // The dialog is created once and its handlers are wired once. OnDialogClosed sets
                 // the field back to null, and then a new dialog is created here.
@@ -246,13 +246,13 @@ namespace Calvimex.Terminology
                     _wordsDialog.FindActionExecuted += new SearchEventHandler(_wordsDialog_FindActionExecuted);
                     _wordsDialog.SaveResultClick += new EventHandler(_wordDialog_SaveResult);
                 }
-                _wordsDialog.DataSource = dataSource;
+                _wordsDialog.DataSource = index;
                 if (!_wordsDialog.Visible)
                 {
                     _wordsDialog.Show(_parentWindow);
                 }
                 _wordsDialog.BringToFront();
-                return dataSource;
+                return index;
             }
             catch (Exception e)
             {
@@ -424,11 +424,11 @@ namespace Calvimex.Terminology
             {
                 if (_liveChecker == null)
                 {
-                    _liveChecker = (IChecker)ObjectBuilder.Resolve<IChecker>(Name, "LiveChecker", "");
+                    _liveChecker = ObjectBuilder.Resolve<IChecker>(Name, "LiveChecker", "");
                 }
                 if (_liveCheckerSettings == null)
                 {
-                    _liveCheckerSettings = (IIndexerSettings)ObjectBuilder.Resolve<IIndexerSettings>(Name, "LiveCheckerSettings", "");
+                    _liveCheckerSettings = ObjectBuilder.Resolve<IIndexerSettings>(Name, "LiveCheckerSettings", "");
                 }
                 _liveChecker.ReadData(settings);
                 if (_inputController == null)
@@ -437,7 +437,7 @@ namespace Calvimex.Terminology
                     _inputController = new InputResultDialogController(_liveChecker, _liveCheckerSettings);
                 }
                 if (_inputController == null) return;
-                _inputController.Check(c, clientWindow); ;
+                _inputController.Check(c, clientWindow);
             }
             catch (System.Exception e)
             {
@@ -550,7 +550,7 @@ namespace Calvimex.Terminology
                     return;
                 }
                 string data = File.ReadAllText(path);
-                ((ISettings)_configuration).Deserialize(data);
+                _configuration.Deserialize(data);
             }
             catch (Exception e)
             {
@@ -578,7 +578,7 @@ namespace Calvimex.Terminology
                     // open the file.
                     using (File.Create(path)) ;
                 }
-                string data = ((ISettings)_configuration).Serialize();
+                string data = _configuration.Serialize();
                 File.WriteAllText(path, data);
             }
             catch (Exception e)
@@ -683,7 +683,7 @@ namespace Calvimex.Terminology
             IDataSource dataSource = null;
             try
             {
-                dataSource = (IDataSource)ObjectBuilder.Resolve<IDataSource>("ExportDataSources", type, "");
+                dataSource = ObjectBuilder.Resolve<IDataSource>("ExportDataSources", type, "");
                 // The export settings are a fresh instance of the current source's settings type.
                 // The directory and the file name without extension take the place of the
                 // connection string and the name.
