@@ -81,7 +81,7 @@ namespace Calvimex.Terminology.Settings
 
             foreach (IMarkingSettings markingSetting in _list)
             {
-                res += ((ISettings)markingSetting).Serialize();
+                res += markingSetting.Serialize();
             }
             return res;
         }
@@ -94,22 +94,22 @@ namespace Calvimex.Terminology.Settings
         /// </summary>
         public void Deserialize(string xml)
         {
-            XmlReader d = XmlReader.Create(new StringReader(xml), new XmlReaderSettings { ConformanceLevel = ConformanceLevel.Fragment, XmlResolver = null });
+            XmlReader fragmentReader = XmlReader.Create(new StringReader(xml), new XmlReaderSettings { ConformanceLevel = ConformanceLevel.Fragment, XmlResolver = null });
 
             XmlSerializer serializer;
             XmlReader reader;
-            while (!d.EOF)
+            while (!fragmentReader.EOF)
             {
-                if (d.NodeType != XmlNodeType.Element || d.Name != "MarkingSettings")
+                if (fragmentReader.NodeType != XmlNodeType.Element || fragmentReader.Name != "MarkingSettings")
                 {
-                    d.Read();
+                    fragmentReader.Read();
                     continue;
                 }
                 // A fresh serializer is built for each node. Each element is read on its own from
                 // its OuterXml, which moves the reader past it.
                 serializer = new XmlSerializer(typeof(MarkingSettings));
 
-                reader = XmlReader.Create(new StringReader(d.ReadOuterXml()));
+                reader = XmlReader.Create(new StringReader(fragmentReader.ReadOuterXml()));
                 Add((IMarkingSettings)serializer.Deserialize(reader));
             }
         }
@@ -169,7 +169,7 @@ namespace Calvimex.Terminology.Settings
         /// </summary>
         public string Serialize()
         {
-            string xml = ((ISettings)MarkingSettings).Serialize();
+            string xml = MarkingSettings.Serialize();
 
             xml += "<EnableTermMining>";
             xml += _enableTermMining.ToString();
@@ -187,29 +187,29 @@ namespace Calvimex.Terminology.Settings
         /// </summary>
         public void Deserialize(string data)
         {
-            int idx1 = data.IndexOf("<EnableTermMining>");
-            int idx2 = data.IndexOf("</EnableTermMining>");
+            int start = data.IndexOf("<EnableTermMining>");
+            int end = data.IndexOf("</EnableTermMining>");
             string enableTermMining = "FALSE";
-            if (idx1 >= 0 && idx2 > 0 && idx2 > idx1)
+            if (start >= 0 && end > 0 && end > start)
             {
                 // The substring starts at the opening tag, so it holds the tag text as well as the
                 // value. For example, "<EnableTermMining>True" is read as true by the
                 // case-insensitive "TRUE" test below.
-                enableTermMining = data.Substring(idx1, idx2 - idx1);
+                enableTermMining = data.Substring(start, end - start);
             }
 
-            idx1 = data.IndexOf("<CaseSensitive>");
-            idx2 = data.IndexOf("</CaseSensitive>");
+            start = data.IndexOf("<CaseSensitive>");
+            end = data.IndexOf("</CaseSensitive>");
             string caseSensitive = "FALSE";
-            if (idx1 >= 0 && idx2 > 0 && idx2 > idx1)
+            if (start >= 0 && end > 0 && end > start)
             {
-                caseSensitive = data.Substring(idx1, idx2 - idx1);
+                caseSensitive = data.Substring(start, end - start);
             }
 
             // Clearing first drops the five constructor defaults, so only the stored entries
             // remain.
             MarkingSettings.Clear();
-            ((ISettings)MarkingSettings).Deserialize(data);
+            MarkingSettings.Deserialize(data);
 
             if (enableTermMining.ToUpper().Contains("TRUE"))
             {
@@ -350,7 +350,7 @@ namespace Calvimex.Terminology.Settings
         /// Single entries are only read back through MarkingSettingsCollection.Deserialize. This
         /// method always throws.
         /// </summary>
-        public void Deserialize(string xmlPath)
+        public void Deserialize(string data)
         {
             throw new NotSupportedException();
         }
