@@ -117,7 +117,6 @@ namespace Calvimex.Terminology
 			dataNode.AppendChild(textNode);
 
 			// We don't write comments.
-			var dummy = entry.Type;
 		}
 
 		protected override WordType GetWordType(XmlText textNode)
