@@ -165,9 +165,8 @@ namespace Calvimex.Terminology.Settings
                 this.CurrentDataSourceSetting.CaseSensitive = this.ClientSettings.CaseSensitive;
                 this.IndexerSettings.CaseSensitive = this.ClientSettings.CaseSensitive;
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
-                string s = e.ToString();
                 // Any failure, including malformed XML, turns the flag off. Values applied before
                 // the failure are kept.
                 RememberDatabaseSetting = false;
