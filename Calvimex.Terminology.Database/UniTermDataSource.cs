@@ -106,8 +106,7 @@ namespace Calvimex.Terminology.Database
 
         protected override string GetXMLBasicString()
         {
-            string xmlBasicStructure = "<?xml version=\"1.0\"?>\n<total>\n<entry/>\n</total>\n";
-            return xmlBasicStructure;
+            return "<?xml version=\"1.0\"?>\n<total>\n<entry/>\n</total>\n";
         }
 
         protected override IEnumerable<IWord> AddExtendedInformation(IWord word)
@@ -180,8 +179,7 @@ namespace Calvimex.Terminology.Database
 
         protected string GetXMLFileName()
         {
-            string fileName = UniTermConnector.GetLocalXmlFileName(Path.Combine(Settings.ConnectionString, Settings.Key + FileExtension));
-            return fileName;
+            return UniTermConnector.GetLocalXmlFileName(Path.Combine(Settings.ConnectionString, Settings.Key + FileExtension));
         }
 
         protected override WordType GetWordType(string name)
