@@ -30,8 +30,8 @@ namespace Calvimex.Terminology.Database
 
             var document = XElement.Parse(result);
             // Only the first "param" element is used, because the loop ends after one pass.
-            var params1 = document.Elements("param");
-            foreach (var param in params1)
+            var paramElements = document.Elements("param");
+            foreach (var param in paramElements)
             {
                 var paramName = param.Element("name") == null ? string.Empty : param.Element("name").Value;
                 var paramPath = param.Element("path") == null ? string.Empty : param.Element("path").Value;
