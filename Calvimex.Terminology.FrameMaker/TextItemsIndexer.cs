@@ -55,9 +55,9 @@ namespace Calvimex.Terminology.FrameMaker
                     foreach (Match match in new Regex(newItemPattern).Matches(newItem.Data))
                     {
                         string newItemValue = match.Groups["content"].Value;
-                        foreach (Match item2 in new Regex(@"(<(.[^\(<|>)])+>)").Matches(newItemValue))
+                        foreach (Match markup in new Regex(@"(<(.[^\(<|>)])+>)").Matches(newItemValue))
                         {
-                            newItemValue = newItemValue.Replace(item2.Value, "");
+                            newItemValue = newItemValue.Replace(markup.Value, "");
                         }
                         newItem.Data = newItem.Data.Replace(match.Value, newItemValue);
                     }
@@ -68,8 +68,7 @@ namespace Calvimex.Terminology.FrameMaker
         }
         protected IEnumerable<string> Split(ITextItem textItem)
         {
-            string text = textItem.Data;
-            yield return text;
+            yield return textItem.Data;
         }
         protected bool IsStringItem(ITextItem textItem)
         {
