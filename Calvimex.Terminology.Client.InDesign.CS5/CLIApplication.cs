@@ -25,7 +25,7 @@ namespace Calvimex.Terminology.Client.InDesign.CS5
 			_clientSession = new ClientSessionWrapper(clientDllName);
 			try
 			{
-				var app = (IApplication)global::Module1.fg("Calvimex.Terminology.Application", "Calvimex.Terminology.Application");
+				var app = (IApplication)global::Module1.CreateInstance("Calvimex.Terminology.Application", "Calvimex.Terminology.Application");
 				if (app != null)
 				{
 					// The handle keeps the application reachable for GetApplicationInterface until
@@ -111,7 +111,7 @@ namespace Calvimex.Terminology.Client.InDesign.CS5
 		{
 			try
 			{
-				var currentWord = global::Module1.en(str);
+				var currentWord = global::Module1.ToManagedString(str);
 				return GetApplicationInterface().TermMining(currentWord);
 			}
 			catch (global::System.Runtime.Remoting.RemotingException ex)

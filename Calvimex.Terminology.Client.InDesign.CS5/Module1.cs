@@ -10,7 +10,7 @@ internal static class Module1
 	/// Creates an object of the type typeName from the assembly assemblyName (found beside the
 	/// bridge) with its constructor without parameters.
 	/// </summary>
-	public static object fg(string assemblyName, string typeName)
+	public static object CreateInstance(string assemblyName, string typeName)
 	{
 		return Activator.CreateInstance(assemblyName, typeName).Unwrap();
 	}
@@ -18,7 +18,7 @@ internal static class Module1
 	/// <summary>
 	/// The characters of the host's string as a string.
 	/// </summary>
-	public static unsafe string en(WideString* str)
+	public static unsafe string ToManagedString(WideString* str)
 	{
 		return new string(str->GrabUTF16Buffer(), 0, str->CharCount());
 	}
