@@ -25,13 +25,12 @@ namespace Calvimex.Terminology.Client.InDesign.CS5
 			_clientSession = new ClientSessionWrapper(clientDllName);
 			try
 			{
-				var app = (IApplication)global::Module1.CreateInstance("Calvimex.Terminology.Application", "Calvimex.Terminology.Application");
+				var app = (IApplication)Module1.CreateInstance("Calvimex.Terminology.Application", "Calvimex.Terminology.Application");
 				if (app != null)
 				{
 					// The handle keeps the application reachable for GetApplicationInterface until
 					// Dispose frees it.
-					var gch = GCHandle.Alloc(app);
-					m_handleApplication = gch;
+					m_handleApplication = GCHandle.Alloc(app);
 				}
 				app.Init(_clientSession);
 				// Any host that is not German gets English.
@@ -44,10 +43,9 @@ namespace Calvimex.Terminology.Client.InDesign.CS5
 					app.Language = "en";
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				// 0 tells the plug-in that the application did not start.
-				var result = ex.Message;
 				return 0;
 			}
 			return 1;
@@ -56,7 +54,7 @@ namespace Calvimex.Terminology.Client.InDesign.CS5
 		/// <summary>
 		/// Every resolve request gets this assembly, whatever name was asked for.
 		/// </summary>
-		public static global::System.Reflection.Assembly CurrentDomain_AssemblyResolve(global::System.Object sender, ResolveEventArgs args)
+		public static System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
 		{
 			return typeof(CLIApplication).Assembly;
 		}
@@ -67,15 +65,12 @@ namespace Calvimex.Terminology.Client.InDesign.CS5
 		/// </summary>
 		public override object InitializeLifetimeService()
 		{
-			var lease = (global::System.Runtime.Remoting.Lifetime.ILease)base.InitializeLifetimeService();
-			if (lease.CurrentState == global::System.Runtime.Remoting.Lifetime.LeaseState.Initial)
+			var lease = (System.Runtime.Remoting.Lifetime.ILease)base.InitializeLifetimeService();
+			if (lease.CurrentState == System.Runtime.Remoting.Lifetime.LeaseState.Initial)
 			{
-				var timeSpan = System.TimeSpan.FromDays(365.0);
-				lease.InitialLeaseTime = timeSpan;
-				var sponsorshipTimeout = System.TimeSpan.FromDays(365.0);
-				lease.SponsorshipTimeout = sponsorshipTimeout;
-				var renewOnCallTime = System.TimeSpan.FromDays(365.0);
-				lease.RenewOnCallTime = renewOnCallTime;
+				lease.InitialLeaseTime = TimeSpan.FromDays(365.0);
+				lease.SponsorshipTimeout = TimeSpan.FromDays(365.0);
+				lease.RenewOnCallTime = TimeSpan.FromDays(365.0);
 			}
 			return lease;
 		}
@@ -95,33 +90,29 @@ namespace Calvimex.Terminology.Client.InDesign.CS5
 			{
 				GetApplicationInterface().ChangeConfiguration();
 			}
-			catch (global::System.Runtime.Remoting.RemotingException ex)
+			catch (System.Runtime.Remoting.RemotingException)
 			{
-				var result = ex.ToString();
 				return ;
 			}
-			catch (global::System.Exception ex)
+			catch (Exception)
 			{
-				var result = ex.Message;
 				return ;
 			}
 		}
 
-		public unsafe global::System.Boolean TermMining(global::WideString* str)
+		public unsafe bool TermMining(WideString* str)
 		{
 			try
 			{
-				var currentWord = global::Module1.ToManagedString(str);
+				var currentWord = Module1.ToManagedString(str);
 				return GetApplicationInterface().TermMining(currentWord);
 			}
-			catch (global::System.Runtime.Remoting.RemotingException ex)
+			catch (System.Runtime.Remoting.RemotingException)
 			{
-				var result = ex.ToString();
 				return false;
 			}
-			catch (global::System.Exception ex)
+			catch (Exception)
 			{
-				var result = ex.Message;
 				return false;
 			}
 		}
