@@ -273,8 +273,7 @@ namespace Calvimex.Terminology.Client.GUI
         /// </summary>
         private void BuildTree(TreeNode parent, string region)
         {
-            TreeNode node = null;
-            node = parent.Nodes.Add(region, region);
+            var node = parent.Nodes.Add(region, region);
             node.ImageIndex = (int)IMAGE_INDEX.REGION_IMAGE_INDEX;
             node.SelectedImageIndex = (int)IMAGE_INDEX.REGION_IMAGE_INDEX;
         }
@@ -285,8 +284,7 @@ namespace Calvimex.Terminology.Client.GUI
         private TreeNode ClearTree()
         {
             this.Nodes.Clear();
-            var root = this.Nodes.Add(Resources._STR_DATABASES_TEXT);
-            return root;
+            return this.Nodes.Add(Resources._STR_DATABASES_TEXT);
         }
 
         private void SelectCurrentDatabase()
@@ -379,8 +377,7 @@ namespace Calvimex.Terminology.Client.GUI
             var path = node.FullPath;
             var tokens = path.Split(new[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
             var settings = (IDataSourceSettings) Activator.CreateInstance(_datasourceSettings[tokens[1]].GetType());
-            settings = GetDataSourceSettingFromNode(node, settings);
-            return settings;
+            return GetDataSourceSettingFromNode(node, settings);
         }
 
         private IDataSourceSettings GetDataSourceSettingFromNode(TreeNode node, IDataSourceSettings setting)
@@ -424,10 +421,8 @@ namespace Calvimex.Terminology.Client.GUI
                         // is reset. A region node below then fills it in.
                         if (setting.SubDataSources.Count() > 0)
                         {
-                            var pair = setting.SubDataSources.ElementAt(0);
-                            pair.Value.Language.Name = node.Name;
-                            var pair2 = setting.SubDataSources.ElementAt(0);
-                            pair2.Value.Language.Region = string.Empty;
+                            setting.SubDataSources.ElementAt(0).Value.Language.Name = node.Name;
+                            setting.SubDataSources.ElementAt(0).Value.Language.Region = string.Empty;
                         }
                         else
                         {
