@@ -49,7 +49,7 @@ namespace WordHost
         {
             foreach (char c in text)
             {
-                uint vk = c == '.' ? 0xBE : c == ',' ? 0xBC : (uint)char.ToUpperInvariant(c);
+                uint vk = c == '.' ? (uint)Forms.Keys.OemPeriod : c == ',' ? (uint)Forms.Keys.Oemcomma : (uint)char.ToUpperInvariant(c);
                 DeliverKey(vk, 0);
                 word.Selection.TypeText(c.ToString());
                 DeliverKey(vk, 1);
