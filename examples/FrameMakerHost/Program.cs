@@ -26,7 +26,7 @@ public static class Program
         application.Init(null);
         if (application.Indicate(items) == null)
             return 1;
-        System.Windows.Forms.Application.Run(System.Windows.Forms.Application.OpenForms[0]);
+        Application.Run(Application.OpenForms[0]);
         return 0;
     }
 }
