@@ -12,7 +12,7 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord
         /// Accepts a Document or a Selection; any other type throws NotImplementedException, and
         /// matching here is always case-insensitive.
         /// </summary>
-        internal static void MarkWords(this IEnumerable<IIndexEntry> type, object range, string charFmt, bool markAllWordForms)
+        internal static void MarkWords(this IEnumerable<IIndexEntry> entries, object range, string charFmt, bool wholeWordsOnly)
         {
             if (range == null)
                 throw new ArgumentNullException("range");
@@ -20,12 +20,12 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord
             // Document is tested before Selection, and the first matching type wins.
             if (range is Document)
             {
-                type.MarkWords(range as Document, charFmt, markAllWordForms, false);
+                entries.MarkWords(range as Document, charFmt, wholeWordsOnly, false);
                 return;
             }
             if (range is Selection)
             {
-                type.MarkWords(range as Selection, charFmt, markAllWordForms, false);
+                entries.MarkWords(range as Selection, charFmt, wholeWordsOnly, false);
                 return;
             }
             throw new NotImplementedException("range of type" + range.GetType().ToString());
@@ -35,22 +35,22 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord
         /// <summary>
         /// Searches the whole document once per entry, so an entry listed twice is searched twice.
         /// </summary>
-        internal static void MarkWords(this IEnumerable<IIndexEntry> type, Document doc, string charFmt, bool markAllWordForms, bool considerCase)
+        internal static void MarkWords(this IEnumerable<IIndexEntry> entries, Document doc, string charFmt, bool wholeWordsOnly, bool considerCase)
         {
-            foreach (IIndexEntry t in type)
+            foreach (IIndexEntry entry in entries)
             {
-                doc.FindAll(t.ToWord().Text, charFmt, markAllWordForms, considerCase);
+                doc.FindAll(entry.ToWord().Text, charFmt, wholeWordsOnly, considerCase);
             }
         }
 
         /// <summary>
         /// Same as the document overload, limited to the current selection.
         /// </summary>
-        internal static void MarkWords(this IEnumerable<IIndexEntry> type, Selection sel, string charFmt, bool markAllWordForms, bool considerCase)
+        internal static void MarkWords(this IEnumerable<IIndexEntry> entries, Selection sel, string charFmt, bool wholeWordsOnly, bool considerCase)
         {
-            foreach (IIndexEntry t in type)
+            foreach (IIndexEntry entry in entries)
             {
-                sel.FindAll(t.ToWord().Text, charFmt, markAllWordForms, considerCase);
+                sel.FindAll(entry.ToWord().Text, charFmt, wholeWordsOnly, considerCase);
             }
         }
 

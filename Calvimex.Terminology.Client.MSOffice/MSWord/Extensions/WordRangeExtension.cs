@@ -74,11 +74,11 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
         /// <summary>
         /// Marks every match in the range with the character style; the selection stays where it was.
         /// </summary>
-        internal static void FindAll(this Range range, string text, string charFmt, bool markAllWordForms, bool considerCase)
+        internal static void FindAll(this Range range, string text, string charFmt, bool wholeWordsOnly, bool considerCase)
         {
             Range selection = range.Application.Selection.Range;
             int start = range.Start;
-            foreach (int i in Matches(range.Text, text, markAllWordForms, considerCase))
+            foreach (int i in Matches(range.Text, text, wholeWordsOnly, considerCase))
             {
                 Range match = range.Span(start + i, start + i + text.Length);
                 string oldStyle = ((Style)match.Style).NameLocal;
@@ -255,10 +255,10 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
             document.Bookmarks.RemoveTermCheckBookmarks();
         }
 
-        internal static void FindAll(this Document document, string text, string charFmt, bool markAllWordForms, bool considerCase)
+        internal static void FindAll(this Document document, string text, string charFmt, bool wholeWordsOnly, bool considerCase)
         {
-            document.Content.FindAll(text, charFmt, markAllWordForms, considerCase);
-            document.Content.ShapeRange.FindAll(text, charFmt, markAllWordForms, considerCase);
+            document.Content.FindAll(text, charFmt, wholeWordsOnly, considerCase);
+            document.Content.ShapeRange.FindAll(text, charFmt, wholeWordsOnly, considerCase);
         }
     }
 
@@ -267,31 +267,31 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
     /// </summary>
     internal static class WordShapesExtension
     {
-        internal static void FindAll(this GroupShapes shapes, string text, string charFmt, bool markAllWordForms, bool considerCase)
+        internal static void FindAll(this GroupShapes shapes, string text, string charFmt, bool wholeWordsOnly, bool considerCase)
         {
             for (int i = 1; i <= shapes.Count; i++)
-                shapes[i].FindAll(text, charFmt, markAllWordForms, considerCase);
+                shapes[i].FindAll(text, charFmt, wholeWordsOnly, considerCase);
         }
 
-        internal static void FindAll(this CanvasShapes shapes, string text, string charFmt, bool markAllWordForms, bool considerCase)
+        internal static void FindAll(this CanvasShapes shapes, string text, string charFmt, bool wholeWordsOnly, bool considerCase)
         {
             for (int i = 1; i <= shapes.Count; i++)
-                shapes[i].FindAll(text, charFmt, markAllWordForms, considerCase);
+                shapes[i].FindAll(text, charFmt, wholeWordsOnly, considerCase);
         }
 
-        internal static FindReplaceResult ReplaceAll(this GroupShapes shapes, IWord searchWord, IWord replaceWord, bool matchAllWordForms, bool considerCase)
+        internal static FindReplaceResult ReplaceAll(this GroupShapes shapes, IWord searchWord, IWord replaceWord, bool wholeWordsOnly, bool considerCase)
         {
             var result = new FindReplaceResult();
             for (int i = 1; i <= shapes.Count; i++)
-                result.Matches += shapes[i].ReplaceAll(searchWord, replaceWord, matchAllWordForms, considerCase).Matches;
+                result.Matches += shapes[i].ReplaceAll(searchWord, replaceWord, wholeWordsOnly, considerCase).Matches;
             return result;
         }
 
-        internal static FindReplaceResult ReplaceAll(this CanvasShapes shapes, IWord searchWord, IWord replaceWord, bool matchAllWordForms, bool considerCase)
+        internal static FindReplaceResult ReplaceAll(this CanvasShapes shapes, IWord searchWord, IWord replaceWord, bool wholeWordsOnly, bool considerCase)
         {
             var result = new FindReplaceResult();
             for (int i = 1; i <= shapes.Count; i++)
-                result.Matches += shapes[i].ReplaceAll(searchWord, replaceWord, matchAllWordForms, considerCase).Matches;
+                result.Matches += shapes[i].ReplaceAll(searchWord, replaceWord, wholeWordsOnly, considerCase).Matches;
             return result;
         }
     }

@@ -20,14 +20,14 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
         /// <param name="shape"></param>
         /// <param name="text"></param>
         /// <param name="charFmt"></param>
-        /// <param name="markAllWordForms"></param>
+        /// <param name="wholeWordsOnly"></param>
         /// <param name="considerCase"></param>
         internal static void FindAll
         (
             this Microsoft.Office.Interop.Word.Shape shape,
             string text,
             string charFmt,
-            bool markAllWordForms,
+            bool wholeWordsOnly,
             bool considerCase
         )
         {
@@ -36,12 +36,12 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
                 // The canvas itself is not searched; only its items are.
                 case MsoShapeType.msoCanvas:
                     {
-                        shape.CanvasItems.FindAll(text, charFmt, markAllWordForms, considerCase);
+                        shape.CanvasItems.FindAll(text, charFmt, wholeWordsOnly, considerCase);
                         break;
                     }
                 case MsoShapeType.msoGroup:
                     {
-                        shape.GroupItems.FindAll(text, charFmt, markAllWordForms, considerCase);
+                        shape.GroupItems.FindAll(text, charFmt, wholeWordsOnly, considerCase);
                         break;
                     }
                 case MsoShapeType.msoAutoShape:
@@ -70,7 +70,7 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
                 // type without one needs its own case above.
                 default:
                     {
-                        shape.TextFrame.TextRange.FindAll(text, charFmt, markAllWordForms, considerCase);
+                        shape.TextFrame.TextRange.FindAll(text, charFmt, wholeWordsOnly, considerCase);
                         break;
                     }
             }
@@ -82,7 +82,7 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
         /// <param name="shape"></param>
         /// <param name="searchWord"></param>
         /// <param name="replaceWord"></param>
-        /// <param name="matchAllWordForms"></param>
+        /// <param name="wholeWordsOnly"></param>
         /// <param name="considerCase"></param>
         /// <returns></returns>
         internal static FindReplaceResult ReplaceAll
@@ -90,7 +90,7 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
                 this Microsoft.Office.Interop.Word.Shape shape,
                 IWord searchWord,
                 IWord replaceWord,
-                bool matchAllWordForms,
+                bool wholeWordsOnly,
                 bool considerCase
                 )
         {
@@ -106,7 +106,7 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
                             (
                                 searchWord,
                                 replaceWord,
-                                matchAllWordForms,
+                                wholeWordsOnly,
                                 considerCase
                             )
                             .Matches;
@@ -118,7 +118,7 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
                             (
                                 searchWord,
                                 replaceWord,
-                                matchAllWordForms,
+                                wholeWordsOnly,
                                 considerCase
                             )
                             .Matches;
@@ -158,7 +158,7 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
                             (
                                 searchWord,
                                 replaceWord,
-                                matchAllWordForms,
+                                wholeWordsOnly,
                                 considerCase
                             )
                             .Matches;

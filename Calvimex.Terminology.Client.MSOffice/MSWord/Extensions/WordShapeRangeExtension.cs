@@ -10,7 +10,7 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
     /// </summary>
     internal static class WordShapeRangeExtension
     {
-        internal static void FindAll(this ShapeRange range, string text, string charFmt, bool markAllWordForms, bool considerCase)
+        internal static void FindAll(this ShapeRange range, string text, string charFmt, bool wholeWordsOnly, bool considerCase)
         {
             IEnumerator rangeEnumerator = range.GetEnumerator();
 
@@ -21,11 +21,11 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
                 Shape shape = rangeEnumerator.Current as Shape;
 
                 // A non-Shape item would make the cast yield null and throw here.
-                shape.FindAll(text, charFmt, markAllWordForms, considerCase);
+                shape.FindAll(text, charFmt, wholeWordsOnly, considerCase);
             }
         }
 
-        internal static Calvimex.Terminology.DataTypes.FindReplaceResult ReplaceAll(this ShapeRange range, Calvimex.Terminology.DataTypes.IWord searchWord, Calvimex.Terminology.DataTypes.IWord replaceWord, bool matchAllWordForms, bool considerCase)
+        internal static Calvimex.Terminology.DataTypes.FindReplaceResult ReplaceAll(this ShapeRange range, Calvimex.Terminology.DataTypes.IWord searchWord, Calvimex.Terminology.DataTypes.IWord replaceWord, bool wholeWordsOnly, bool considerCase)
         {
             Calvimex.Terminology.DataTypes.FindReplaceResult retVal = new Calvimex.Terminology.DataTypes.FindReplaceResult();
 
@@ -39,7 +39,7 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
 
                 // Only the match counts are summed; other fields of each per-shape result are
                 // dropped, so retVal carries just the total, e.g. 2 + 0 + 3 gives 5.
-                retVal.Matches += shape.ReplaceAll(searchWord, replaceWord, matchAllWordForms, considerCase).Matches;
+                retVal.Matches += shape.ReplaceAll(searchWord, replaceWord, wholeWordsOnly, considerCase).Matches;
             }
 
             return retVal;
