@@ -276,35 +276,35 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord
 
         private void TermChecking(IWord searchWord, bool currentSelection, string charFmt)
         {
-            bool caseSensitiveWholeWordsOnly;
+            bool wholeWordsOnly;
 
             // Whole-word matching is turned off when the term contains a splitting separator or a
             // hyphen. For example, "e-mail" gives false and "Server" gives true.
             if (_termapp.IndexerSettings.SplittingSettings.Separators.Union(new char[] { '-' }).Intersect(searchWord.Text.ToCharArray()).Count() > 0)
-                caseSensitiveWholeWordsOnly = false;
+                wholeWordsOnly = false;
             else
-                caseSensitiveWholeWordsOnly = true;
+                wholeWordsOnly = true;
 
             if (currentSelection)
-                _editor.Selection.FindAll(searchWord.Text, charFmt, caseSensitiveWholeWordsOnly, _termapp.ClientSettings.CaseSensitive);
+                _editor.Selection.FindAll(searchWord.Text, charFmt, wholeWordsOnly, _termapp.ClientSettings.CaseSensitive);
             else
-                _editor.ActiveDocument.FindAll(searchWord.Text, charFmt, caseSensitiveWholeWordsOnly, _termapp.ClientSettings.CaseSensitive);
+                _editor.ActiveDocument.FindAll(searchWord.Text, charFmt, wholeWordsOnly, _termapp.ClientSettings.CaseSensitive);
         }
         private void TermChecking(IWord searchWord, Microsoft.Office.Interop.Word.Range range, string charFmt)
         {
             if (range == null)
                 return;
 
-            bool caseSensitiveWholeWordsOnly;
+            bool wholeWordsOnly;
 
             // Same whole-word rule as the document and selection overload, applied to a single
             // range.
             if (_termapp.IndexerSettings.SplittingSettings.Separators.Union(new char[] { '-' }).Intersect(searchWord.Text.ToCharArray()).Count() > 0)
-                caseSensitiveWholeWordsOnly = false;
+                wholeWordsOnly = false;
             else
-                caseSensitiveWholeWordsOnly = true;
+                wholeWordsOnly = true;
 
-            range.FindAll(searchWord.Text, charFmt, caseSensitiveWholeWordsOnly, _termapp.ClientSettings.CaseSensitive);
+            range.FindAll(searchWord.Text, charFmt, wholeWordsOnly, _termapp.ClientSettings.CaseSensitive);
         }
 
         /// <summary>
@@ -346,53 +346,53 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord
             // shapes are then added together.
             _editor.Selection.SetRange(_editor.ActiveDocument.Content.Start, _editor.ActiveDocument.Content.Start);
 
-            bool caseSensitiveWholeWordsOnly;
+            bool wholeWordsOnly;
 
             if (_termapp.IndexerSettings.SplittingSettings.Separators.Union(new char[] { '-' }).Intersect(searchWord.Text.ToCharArray()).Count() > 0)
-                caseSensitiveWholeWordsOnly = false;
+                wholeWordsOnly = false;
             else
-                caseSensitiveWholeWordsOnly = true;
+                wholeWordsOnly = true;
 
             FindReplaceResult result = new FindReplaceResult();
 
-            result.Matches += _editor.ActiveDocument.Content.ReplaceAll(searchWord, replaceWord, caseSensitiveWholeWordsOnly, _termapp.ClientSettings.CaseSensitive).Matches;
-            result.Matches += _editor.ActiveDocument.Content.ShapeRange.ReplaceAll(searchWord, replaceWord, caseSensitiveWholeWordsOnly, _termapp.ClientSettings.CaseSensitive).Matches;
+            result.Matches += _editor.ActiveDocument.Content.ReplaceAll(searchWord, replaceWord, wholeWordsOnly, _termapp.ClientSettings.CaseSensitive).Matches;
+            result.Matches += _editor.ActiveDocument.Content.ShapeRange.ReplaceAll(searchWord, replaceWord, wholeWordsOnly, _termapp.ClientSettings.CaseSensitive).Matches;
             return result;
         }
         #endregion
         #region private methods
         private FindReplaceResult Find(IWord searchWord, Microsoft.Office.Interop.Word.WdFindWrap wrapBehaviour)
         {
-            bool caseSensitiveWholeWordsOnly;
+            bool wholeWordsOnly;
 
             if (_termapp.IndexerSettings.SplittingSettings.Separators.Union(new char[] { '-' }).Intersect(searchWord.Text.ToCharArray()).Count() > 0)
-                caseSensitiveWholeWordsOnly = false;
+                wholeWordsOnly = false;
             else
-                caseSensitiveWholeWordsOnly = true;
+                wholeWordsOnly = true;
 
-            return _editor.Selection.Range.Find(searchWord, wrapBehaviour, caseSensitiveWholeWordsOnly, _termapp.ClientSettings.CaseSensitive);
+            return _editor.Selection.Range.Find(searchWord, wrapBehaviour, wholeWordsOnly, _termapp.ClientSettings.CaseSensitive);
         }
         private FindReplaceResult Find(IWord searchWord, Microsoft.Office.Interop.Word.WdRevisionType ignoreRevision, Microsoft.Office.Interop.Word.WdFindWrap wrapBehaviour)
         {
-            bool caseSensitiveWholeWordsOnly;
+            bool wholeWordsOnly;
 
             if (_termapp.IndexerSettings.SplittingSettings.Separators.Union(new char[] { '-' }).Intersect(searchWord.Text.ToCharArray()).Count() > 0)
-                caseSensitiveWholeWordsOnly = false;
+                wholeWordsOnly = false;
             else
-                caseSensitiveWholeWordsOnly = true;
+                wholeWordsOnly = true;
 
-            return _editor.Selection.Range.Find(searchWord, ignoreRevision, wrapBehaviour, caseSensitiveWholeWordsOnly, _termapp.ClientSettings.CaseSensitive);
+            return _editor.Selection.Range.Find(searchWord, ignoreRevision, wrapBehaviour, wholeWordsOnly, _termapp.ClientSettings.CaseSensitive);
         }
         private FindReplaceResult Replace(IWord searchWord, IWord replaceWord, Microsoft.Office.Interop.Word.WdFindWrap wrapBehaviour)
         {
-            bool caseSensitiveWholeWordsOnly;
+            bool wholeWordsOnly;
 
             if (_termapp.IndexerSettings.SplittingSettings.Separators.Union(new char[] { '-' }).Intersect(searchWord.Text.ToCharArray()).Count() > 0)
-                caseSensitiveWholeWordsOnly = false;
+                wholeWordsOnly = false;
             else
-                caseSensitiveWholeWordsOnly = true;
+                wholeWordsOnly = true;
 
-            return _editor.Selection.Range.Replace(searchWord, replaceWord, wrapBehaviour, caseSensitiveWholeWordsOnly, _termapp.ClientSettings.CaseSensitive);
+            return _editor.Selection.Range.Replace(searchWord, replaceWord, wrapBehaviour, wholeWordsOnly, _termapp.ClientSettings.CaseSensitive);
         }
 
         #endregion
@@ -542,12 +542,12 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord
                     {
                         foreach (object alternative in indexEntry.Alternatives)
                         {
-                            IWord s = alternative as IWord;
+                            IWord word = alternative as IWord;
 
-                            if (s == null) continue;
+                            if (word == null) continue;
 
-                            if (!string.IsNullOrEmpty(s.Text))
-                                yield return s.Text;
+                            if (!string.IsNullOrEmpty(word.Text))
+                                yield return word.Text;
                         }
                     }
                 }
@@ -578,14 +578,14 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord
         /// </summary>
         public override object InitializeLifetimeService()
         {
-            var l = (ILease)base.InitializeLifetimeService();
-            if (l.CurrentState == LeaseState.Initial)
+            var lease = (ILease)base.InitializeLifetimeService();
+            if (lease.CurrentState == LeaseState.Initial)
             {
-                l.InitialLeaseTime = TimeSpan.FromDays(365);
-                l.SponsorshipTimeout = TimeSpan.FromDays(365);
-                l.RenewOnCallTime = TimeSpan.FromDays(365);
+                lease.InitialLeaseTime = TimeSpan.FromDays(365);
+                lease.SponsorshipTimeout = TimeSpan.FromDays(365);
+                lease.RenewOnCallTime = TimeSpan.FromDays(365);
             }
-            return l;
+            return lease;
         }
     }
 }
