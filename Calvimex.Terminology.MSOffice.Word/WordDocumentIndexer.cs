@@ -53,12 +53,10 @@ namespace Calvimex.Terminology.MSOffice.Word
         /// </summary>
         protected IEnumerable<Microsoft.Office.Interop.Word.Range> Split(Microsoft.Office.Interop.Word.Document doc)
         {
-            Microsoft.Office.Interop.Word.Range range = doc.Content;
-            yield return range;
+            yield return doc.Content;
             foreach (Microsoft.Office.Interop.Word.Range subRange in Split(doc.Content.ShapeRange))
             {
-                range = subRange;
-                yield return range;
+                yield return subRange;
             }
 
         }
@@ -68,7 +66,6 @@ namespace Calvimex.Terminology.MSOffice.Word
         /// </summary>
         protected IEnumerable<Microsoft.Office.Interop.Word.Range> Split(CanvasShapes canvasShapes)
         {
-            Microsoft.Office.Interop.Word.Range range;
             for (int i = 1; i <= canvasShapes.Count; i++)
             {
                 // The custom object model requires to pass the index as an object. See http://msdn.microsoft.com/en-us/library/ewya2879.aspx
@@ -77,8 +74,7 @@ namespace Calvimex.Terminology.MSOffice.Word
                 // canvas is searched too.
                 foreach (Microsoft.Office.Interop.Word.Range subRange in Split(canvasShapes[index]))
                 {
-                    range = subRange;
-                    yield return range;
+                    yield return subRange;
                 }
             }
         }
@@ -88,7 +84,6 @@ namespace Calvimex.Terminology.MSOffice.Word
         /// </summary>
         protected IEnumerable<Microsoft.Office.Interop.Word.Range> Split(GroupShapes groupShapes)
         {
-            Microsoft.Office.Interop.Word.Range range;
             for (int i = 1; i <= groupShapes.Count; i++)
             {
                 // The custom object model requires to pass the index as an object. See http://msdn.microsoft.com/en-us/library/ewya2879.aspx
@@ -96,8 +91,7 @@ namespace Calvimex.Terminology.MSOffice.Word
                 // A nested group or canvas recurses through the shape dispatcher again.
                 foreach (Microsoft.Office.Interop.Word.Range subRange in Split(groupShapes[index]))
                 {
-                    range = subRange;
-                    yield return range;
+                    yield return subRange;
                 }
             }
         }
@@ -108,13 +102,11 @@ namespace Calvimex.Terminology.MSOffice.Word
         /// </summary>
         protected IEnumerable<Microsoft.Office.Interop.Word.Range> Split(ShapeRange shapeRange)
         {
-            Microsoft.Office.Interop.Word.Range range;
-            foreach (var objShape in shapeRange)
+            foreach (var item in shapeRange)
             {
-                foreach ( Microsoft.Office.Interop.Word.Range subRange in Split(objShape as Microsoft.Office.Interop.Word.Shape) )
+                foreach ( Microsoft.Office.Interop.Word.Range subRange in Split(item as Microsoft.Office.Interop.Word.Shape) )
                 {
-                    range = subRange;
-                    yield return range;
+                    yield return subRange;
                 }
             }
         }
@@ -126,7 +118,6 @@ namespace Calvimex.Terminology.MSOffice.Word
         /// </summary>
         protected IEnumerable<Microsoft.Office.Interop.Word.Range> Split(Shape shape)
         {
-            Microsoft.Office.Interop.Word.Range range;
             if ( shape != null )
             {
                 switch (shape.Type)
@@ -136,15 +127,13 @@ namespace Calvimex.Terminology.MSOffice.Word
                     case MsoShapeType.msoCanvas:
                         foreach (Microsoft.Office.Interop.Word.Range subRange in Split(shape.CanvasItems))
                         {
-                            range = subRange;
-                            yield return range;
+                            yield return subRange;
                         }
                         break;
                     case MsoShapeType.msoGroup:
                         foreach (Microsoft.Office.Interop.Word.Range subRange in Split(shape.GroupItems))
                         {
-                            range = subRange;
-                            yield return range;
+                            yield return subRange;
                         }
                         break;
                     case MsoShapeType.msoLine:
@@ -158,14 +147,12 @@ namespace Calvimex.Terminology.MSOffice.Word
                     case MsoShapeType.msoMedia:
                         break;
                     case MsoShapeType.msoTextBox:
-                        range = shape.TextFrame.TextRange;
-                        yield return range;
+                        yield return shape.TextFrame.TextRange;
                         break;
                     // Any type not listed above is read through its text frame, the same way as a
                     // text box.
                     default:
-                        range = shape.TextFrame.TextRange;
-                        yield return range;
+                        yield return shape.TextFrame.TextRange;
                         break;
                 }
             }
@@ -176,12 +163,10 @@ namespace Calvimex.Terminology.MSOffice.Word
         /// </summary>
         protected IEnumerable<Microsoft.Office.Interop.Word.Range> Split(Microsoft.Office.Interop.Word.Selection sel)
         {
-            Microsoft.Office.Interop.Word.Range range = sel.Range;
-            yield return range;
+            yield return sel.Range;
             foreach (Microsoft.Office.Interop.Word.Range subRange in Split(sel.ShapeRange))
             {
-                range = subRange;
-                yield return range;
+                yield return subRange;
             }
         }
 
@@ -190,8 +175,7 @@ namespace Calvimex.Terminology.MSOffice.Word
         /// </summary>
         protected IEnumerable<string> Split(Microsoft.Office.Interop.Word.Range range)
         {
-            string text = range.Text;
-            yield return text;
+            yield return range.Text;
         }
 
         /// <summary>
