@@ -80,21 +80,21 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord.Extensions
          // The counter is incremented before building the name, so the first bookmark gets 1.
          // Spaces become three underscores and dots two, e.g. counter 3 and style "Body Text.1"
          // give "FN_TermCheck_OldCharStyle3_Body___Text__1".
-         string bookMark = _oldStyle + _bookmarkCounter.ToString() + "_" + oldStyleName.Replace(" ", "___").Replace(".", "__");
+         string bookmarkName = _oldStyle + _bookmarkCounter.ToString() + "_" + oldStyleName.Replace(" ", "___").Replace(".", "__");
 
          // the range is optional
          object optionalMissing = System.Reflection.Missing.Value;
 
          try
          {
-            return bookmarks.Add(bookMark, ref optionalMissing);
+            return bookmarks.Add(bookmarkName, ref optionalMissing);
          }
          catch (Exception e)
          {
-            string MESSAGE = string.Format(Resources.EXCEPTION_BOOKMARK_WRONGCHAR, oldStyleName);
+            string message = string.Format(Resources.EXCEPTION_BOOKMARK_WRONGCHAR, oldStyleName);
             // Any failure from Add is reported as an invalid-name error that quotes the original
             // style name, with the cause kept as the inner exception.
-            throw new WordBookmarkException(MESSAGE, e);
+            throw new WordBookmarkException(message, e);
          }
       }
 
