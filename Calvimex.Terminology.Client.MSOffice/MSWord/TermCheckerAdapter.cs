@@ -578,14 +578,14 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord
         /// </summary>
         public override object InitializeLifetimeService()
         {
-            var lease = (ILease)base.InitializeLifetimeService();
-            if (lease.CurrentState == LeaseState.Initial)
+            var l = (ILease)base.InitializeLifetimeService();
+            if (l.CurrentState == LeaseState.Initial)
             {
-                lease.InitialLeaseTime = TimeSpan.FromDays(365);
-                lease.SponsorshipTimeout = TimeSpan.FromDays(365);
-                lease.RenewOnCallTime = TimeSpan.FromDays(365);
+                l.InitialLeaseTime = TimeSpan.FromDays(365);
+                l.SponsorshipTimeout = TimeSpan.FromDays(365);
+                l.RenewOnCallTime = TimeSpan.FromDays(365);
             }
-            return lease;
+            return l;
         }
     }
 }
