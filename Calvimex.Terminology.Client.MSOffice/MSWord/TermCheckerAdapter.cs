@@ -25,12 +25,12 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord
         /// <summary>
         /// Container type name passed to ObjectBuilder.Resolve.
         /// </summary>
-        private static string _termAppContainerType = "TermApplication";
-        private static string _configuriationFileName = "Calvimex.Terminology.Application.dll.config";
+        private static string _termAppTypeName = "TermApplication";
+        private static string _configurationFileName = "Calvimex.Terminology.Application.dll.config";
         /// <summary>
         /// Resolved once per application domain, from its base directory.
         /// </summary>
-        private static string _configurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _configuriationFileName);
+        private static string _configurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _configurationFileName);
 
         /// <summary>
         /// Static, so the Word instance outlives Free and is shared by every adapter instance.
@@ -101,7 +101,7 @@ namespace Calvimex.Terminology.Client.MSOffice.MSWord
 
             // The container is resolved from the config file next to the application base
             // directory, keyed by the Word application name.
-            _termapp = ObjectBuilder.Resolve<IApplication>(_editor.Name, _termAppContainerType, _configurationFile, _editor.Name);
+            _termapp = ObjectBuilder.Resolve<IApplication>(_editor.Name, _termAppTypeName, _configurationFile, _editor.Name);
             _termapp.Init(this);
 
             // All German variants map to "de"; every other Word UI language falls back to "en".
