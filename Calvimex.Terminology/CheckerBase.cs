@@ -159,7 +159,7 @@ namespace Calvimex.Terminology
         {
             // Evaluation is deferred, so it reads whatever source is current when the result is
             // enumerated.
-            return from IWord word in Data.Values where word.Type == type select word;
+            return from word in Data.Values where word.Type == type select word;
         }
 
 
@@ -216,7 +216,7 @@ namespace Calvimex.Terminology
                 _settings.CaseSensitive = false;
 
                 IEnumerable<KeyValuePair<string, IWord>> entries = 
-                    from KeyValuePair<string, IWord> entry in Data 
+                    from entry in Data 
                     where entry.Key.ToLower().StartsWith(prefix) 
                     select entry;
 
@@ -303,7 +303,7 @@ namespace Calvimex.Terminology
             // Only dictionary words that contain a separator are wrapped, because those are the
             // ones the split would otherwise break apart. This throws if CurrentDataSource is
             // null.
-            foreach (IWord word in from IWord item in CurrentDataSource.Data.Values where ContainsDelimiter(item) select item)
+            foreach (IWord word in from item in CurrentDataSource.Data.Values where ContainsDelimiter(item) select item)
             {
                 // Regex.Escape does not escape ']', so it is escaped here as well. The words are
                 // joined into one alternation.
@@ -363,8 +363,7 @@ namespace Calvimex.Terminology
 
         private bool ContainsDelimiter(IWord word)
         {
-            string text = word.Text;
-            foreach (char c in text)
+            foreach (char c in word.Text)
             {
                 // Separators are compared one character at a time.
                 if (Settings.SplittingSettings.Separators.Contains(c))
