@@ -124,9 +124,9 @@ namespace Calvimex.Terminology.Settings
 
             // Each sub-source's XML is nested inside this element, and Deserialize reads it back
             // from there.
-            foreach (IDataSourceSettings dsS in SubDataSources.Values)
+            foreach (IDataSourceSettings subDataSource in SubDataSources.Values)
             {
-                xml += dsS.Serialize();
+                xml += subDataSource.Serialize();
             }
             xml += "</DataSourceSettings>";
 
@@ -164,11 +164,11 @@ namespace Calvimex.Terminology.Settings
             }
 
             // Only the direct children are added here; each reads its own sub-sources in turn.
-            foreach (XElement ele in dataSourceSettings.Elements("DataSourceSettings"))
+            foreach (XElement subElement in dataSourceSettings.Elements("DataSourceSettings"))
             {
-                DataSourceSettings dss = new DataSourceSettings();
-                dss.Deserialize(ele);
-                SubDataSources.Add(dss.Name, dss);
+                DataSourceSettings subDataSource = new DataSourceSettings();
+                subDataSource.Deserialize(subElement);
+                SubDataSources.Add(subDataSource.Name, subDataSource);
             }
         }
         public void ResetToDefault()
@@ -176,7 +176,7 @@ namespace Calvimex.Terminology.Settings
             _connectionString = string.Empty;
             // The default language uses the wildcard, which is "*", for both name and region.
             _language = new Language() { Name = _wildCard, Region = _wildCard };
-            _subDataSources = _subDataSources = new Dictionary<string, IDataSourceSettings>();
+            _subDataSources = new Dictionary<string, IDataSourceSettings>();
             _name = "Default";
         }
 
