@@ -33,11 +33,11 @@ namespace Calvimex.Terminology
         } 
 
         /// <summary>
-        /// The entry is stored as given; null is not rejected.
+        /// The word is stored as given; null is not rejected.
         /// </summary>
-        public IndexerEventArgs(IWord entry)
+        public IndexerEventArgs(IWord word)
         {
-            _word = entry;
+            _word = word;
         }
         #endregion
     }
