@@ -107,7 +107,7 @@ namespace Calvimex.Terminology.Settings
         {
             XElement settings = XElement.Parse(data);
             _separators = ((string)settings.Element("Separators"))
-                .Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(c => (char)int.Parse(c)).ToArray();
+                .Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(code => (char)int.Parse(code)).ToArray();
             _escapes = (string)settings.Element("Escapes");
             _ingnoreStartingWithNumbers = (bool)settings.Element("IngnoreStartingWithNumbers");
             _removeControlCharacters = (bool)settings.Element("RemoveControlCharacters");
