@@ -33,11 +33,11 @@ namespace Calvimex.Terminology
         } 
 
         /// <summary>
-        /// The word is stored as given; null is not rejected.
+        /// The entry is stored as given; null is not rejected.
         /// </summary>
-        public IndexerEventArgs(IWord word)
+        public IndexerEventArgs(IWord entry)
         {
-            _word = word;
+            _word = entry;
         }
         #endregion
     }
