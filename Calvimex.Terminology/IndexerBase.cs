@@ -145,7 +145,7 @@ namespace Calvimex.Terminology
         {
             // Control characters are removed before the SplittingString event, so handlers and the
             // regex never see them.
-            sourceText = RemoveControlCharacterts(sourceText); // Remove control characters from text
+            sourceText = RemoveControlCharacters(sourceText); // Remove control characters from text
 
             SplittingEventArgs e = new SplittingEventArgs(sourceText);
             // Handlers may rewrite StringToSplit, for example to wrap known multi-word terms in
@@ -186,11 +186,11 @@ namespace Calvimex.Terminology
         }
 
         /// <summary>
-        /// Remote all control characters if <see cref="Settings">Settings.SplittingSettings.RemoveControlCharacterts</see> is <value>true</value>
+        /// Remote all control characters if <see cref="Settings">Settings.SplittingSettings.RemoveControlCharacters</see> is <value>true</value>
         /// </summary>
         /// <param name="sourceText"></param>
         /// <returns></returns>
-        private string RemoveControlCharacterts(string sourceText)
+        private string RemoveControlCharacters(string sourceText)
         {
             if (Settings.SplittingSettings.RemoveControlCharacters == true)
             {

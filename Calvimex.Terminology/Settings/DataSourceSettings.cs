@@ -22,7 +22,7 @@ namespace Calvimex.Terminology.Settings
         private string _connectionString = string.Empty;
         private string _name = string.Empty;
         private string _addInfo = string.Empty;
-        private IList<Language> _availableLanugages = new List<Language>();
+        private IList<Language> _availableLanguages = new List<Language>();
         private IDictionary<string, IDataSourceSettings> _subDataSources = 
             new Dictionary<string, IDataSourceSettings>();
 
@@ -45,7 +45,7 @@ namespace Calvimex.Terminology.Settings
         
         public IEnumerable<Language> AvailableLanguages
         {
-            get { return _availableLanugages; }
+            get { return _availableLanguages; }
         }
         public string Wildcard
         {
@@ -87,7 +87,7 @@ namespace Calvimex.Terminology.Settings
         }
         public void AddLanguage(Language language)
         {
-            _availableLanugages.Add(language);
+            _availableLanguages.Add(language);
         }
         public void AddLanguage(string language)
         {
